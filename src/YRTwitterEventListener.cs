@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members. TwitterHelper attaches YRTwitterAndroidEventListener, not this class.
+/// </summary>
+public class YRTwitterEventListener : MonoBehaviour
+{
+	
+}
