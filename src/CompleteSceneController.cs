@@ -81,7 +81,7 @@ public class CompleteSceneController : SceneController
 	}
 	
 	//OKボタンが押されたら元のモードへ戻る
-	public override void OnOKButtonClicked () {
+	public virtual void OnOKButtonClicked () {
 		UserData data = UserDataManager.GetInstance().GetData() as UserData;
 		if(SceneController.args["CompleteDesign"] != null) {
 			ChangeScene("Design");
@@ -93,7 +93,7 @@ public class CompleteSceneController : SceneController
 	}
 	
 	// 保存ボタンが押されると、保存確認のアラートを表示する
-	public override void SaveImage () {
+	public virtual void SaveImage () {
 		string title = Localization.instance.Get("complete_alert_title");
 		string message = Localization.instance.Get("complete_alert_message");
 		message = Format.Replace(message, new Hash{{"$LOCATION", GetSaveLocation()}});
@@ -105,7 +105,7 @@ public class CompleteSceneController : SceneController
 	}
 	
 	// iPhoneとAndroidでは保存場所を変える
-	public override string GetSaveLocation() {
+	public virtual string GetSaveLocation() {
 		// Every platform except Android reports the camera roll name; Android shows the full file
 		// path, built as save path + appName + "/" + fileName.
 		if(Application.platform != RuntimePlatform.Android)
@@ -120,7 +120,7 @@ public class CompleteSceneController : SceneController
 		SceneController.PopWindow();
 	}
 	
-	public override void OnAlertOKButtonClicked(YRAlertDialog alertDialog) {
+	public virtual void OnAlertOKButtonClicked(YRAlertDialog alertDialog) {
 		// ダウンロードボタンを無効にする
 		okButton.isEnabled = false;
 		saveButtton.isEnabled = false;
@@ -130,27 +130,27 @@ public class CompleteSceneController : SceneController
 	}
 	
 	// 保存に成功したら、ダウンロードボタンを有効にし、通知メッセージを表示
-	public override void imageSaveSucceed () {
+	public virtual void imageSaveSucceed () {
 		SceneController.PushNotificationMessage(Localization.instance.Get("complete_notification_succeed"));
 		okButton.isEnabled = true;
 		saveButtton.isEnabled = true;
 	}
 	
 	// 保存に失敗したら、ダウンロードボタンを有効にし、通知メッセージを表示
-	public override void imageSaveFailed () {
+	public virtual void imageSaveFailed () {
 		SceneController.PushNotificationMessage(Localization.instance.Get("complete_notification_failed"));
 		okButton.isEnabled = true;
 		saveButtton.isEnabled = true;
 	}
 	
 	// すでに画像が保存してあったら
-	public override void imageAlreadyExists () {
+	public virtual void imageAlreadyExists () {
 		SceneController.PushNotificationMessage(Localization.instance.Get("complete_notification_exist"));
 		okButton.isEnabled = true;
 		saveButtton.isEnabled = true;
 	}
 	
-	public override void GUIToggle () {
+	public virtual void GUIToggle () {
 		if(guiPanel.active) {
 			guiPanel.SetActiveRecursively(false);
 		}else {

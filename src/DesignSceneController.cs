@@ -77,7 +77,7 @@ public class DesignSceneController : SceneController
 		carruselView.SetCarruselPanels(carruselPanels);
 	}
 
-	public override void OnItemClicked(YRDesignIndexItem item){
+	public virtual void OnItemClicked(YRDesignIndexItem item){
 		// A tap while a detail window is open is ignored, so only one window exists at a time.
 		if(detailWindow == null){
 			design.CheckNewDesign(System.Convert.ToInt32(item.index));
@@ -99,7 +99,7 @@ public class DesignSceneController : SceneController
 		}
 	}
 
-	public override void OnDetailWindowDisappeared(){
+	public virtual void OnDetailWindowDisappeared(){
 		detailWindow = null;
 		SceneController.PopWindow();
 	
@@ -107,7 +107,7 @@ public class DesignSceneController : SceneController
 		carruselView.recieveSwipe = true;
 	}
 
-	public override void OnBadgeChecked(int index){
+	public virtual void OnBadgeChecked(int index){
 		if(design.IsCheckBadge(index)){
 			robotItems[index].RemoveCautionIcon();	
 		}
@@ -157,7 +157,7 @@ public class DesignSceneController : SceneController
 		if(action) Destroy(action);
 	}
 	
-	public override YRDesignIndexItem[] GetRobotItems(){
+	public virtual YRDesignIndexItem[] GetRobotItems(){
 		return robotItems;
 	}
 	
@@ -170,7 +170,7 @@ public class DesignSceneController : SceneController
 		carruselView.recieveSwipe = true;
 	}
 	
-	public override void OnCompleteButtonClicked(){
+	public virtual void OnCompleteButtonClicked(){
 		SceneController.currentSceneController
 				.StartCoroutine_Auto(SceneController.currentSceneController.ChangeScene("Complete", new Hash{{"CompleteDesign", "1"}}));
 	}

@@ -39,7 +39,7 @@ public class FactoryUpgradeSceneController : SceneController
 		carruselView.SetCarruselPanels(carruselPanels);
 	}
 	
-	public override void OnPurchaseButtonClicked(int index){
+	public virtual void OnPurchaseButtonClicked(int index){
 		// The upgrade goes ahead only if DecreaseMoney succeeds; when funds are short, nothing
 		// happens.
 		if(user.DecreaseMoney(ym.factoryInfos[index].factoryValue)){
@@ -56,7 +56,7 @@ public class FactoryUpgradeSceneController : SceneController
 		}
 	}
 	
-	public override void UpdateButton(){
+	public virtual void UpdateButton(){
 		for(int i = 0; i < factoryItems.Length; i += 1){
 			//レベルが現在のレベルと等しいとき、アクティブに
 			if(factory.grade == i){

@@ -39,7 +39,7 @@ public class HelpSceneController : SceneController
 		if(fade == Fade.In) webView.SetVisibility(true);
 	}
 
-	public override void OnWebviewCallBack (string msg) {
+	public virtual void OnWebviewCallBack (string msg) {
 	}
 	
 	/// <summary>

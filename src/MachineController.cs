@@ -306,7 +306,7 @@ public class MachineController : MonoBehaviour {
 		
 		//どれくらい動作停止していたか計算
 		int passingTime = (int)(Mathf.FloorToInt((float)(DateTime.Now-machine.suspendedTime).TotalSeconds)*Time.timeScale);
-		if(passingTime < 0) return null;
+		if(passingTime < 0) return robots.ToBuiltin (typeof(Recipe)) as Array;
 		Debug.Log ("Suspended Span: " + passingTime + "s");
 		
 		//作りかけのロボット作成処理

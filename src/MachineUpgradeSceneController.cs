@@ -44,7 +44,7 @@ public class MachineUpgradeSceneController : SceneController
 		carruselView.SetCarruselPanels(carruselPanels);
 	}
 	
-	public override void OnPurchaseButtonClicked(int index){
+	public virtual void OnPurchaseButtonClicked(int index){
 		if(user.DecreaseMoney(ym.machineInfos[index].machineValue)){
 			// Background robot creation is applied to the data before the machine is stopped and
 			// upgraded.
@@ -62,7 +62,7 @@ public class MachineUpgradeSceneController : SceneController
 		}
 	}
 	
-	public override void UpdateButton(){
+	public virtual void UpdateButton(){
 		for(int i = 0; i < machineItems.Length; i += 1){
 			//レベルが現在のレベルと等しいとき、アクティブに
 			if(machine.grade == i){

@@ -70,17 +70,17 @@ public class MainSceneController : SceneController
     public AudioClip tapSound;
 
     // factory controller accessor
-    public override MachineController GetMachineController()
+    public virtual MachineController GetMachineController()
     {
         return this.machineController;
     }
 
-    public override FactoryController GetFactoryController()
+    public virtual FactoryController GetFactoryController()
     {
         return this.factoryController;
     }
 
-    public override void OnApplicationPause(bool paused)
+    public virtual void OnApplicationPause(bool paused)
     {
         // Nothing is suspended or saved while the main tutorial runs, so pausing during it keeps
         // no machine progress.
@@ -226,7 +226,7 @@ public class MainSceneController : SceneController
         }
     }
 
-    public override void CheckNewEvent()
+    public virtual void CheckNewEvent()
     {
          // Reports, new robots, missions and badges are checked before the fever checks, so fever
          // starts last.
@@ -241,7 +241,7 @@ public class MainSceneController : SceneController
      	 CheckShippingFever();
     }
 
-    public override void SetBackground()
+    public virtual void SetBackground()
     {
         // factory.grade indexes factoryInfos directly and must be within its range.
         GameObject factoryobj = Instantiate(Resources.Load(ym.factoryInfos[factory.grade].resourcePath), Vector3.zero, Quaternion.identity) as GameObject;
@@ -249,7 +249,7 @@ public class MainSceneController : SceneController
         this.factoryController.messageTarget = this.gameObject;
     }
 
-    public override void SetMachine()
+    public virtual void SetMachine()
     {
         Transform machinePosition = this.factoryController.machinePosition;
 
@@ -270,7 +270,7 @@ public class MainSceneController : SceneController
     /// heightOffset and heightRange raise each robot by heightOffset plus a random amount in
     /// ±heightRange. For (15, 5) that is a lift of 10 to 20; for (0, 0) it is no lift.
     /// </summary>
-    public override void ReStoreRobot(float heightOffset, float heightRange)
+    public virtual void ReStoreRobot(float heightOffset, float heightRange)
     {
         // Index i of factory.robots is the count for the recipe at the same index in
         // masterRecipeBook.recipes.
@@ -295,7 +295,7 @@ public class MainSceneController : SceneController
         }
     }
 
-    public override void Update()
+    public virtual void Update()
     {
         switch (feverModeState)
         {
@@ -342,7 +342,7 @@ public class MainSceneController : SceneController
         }
     }
 
-    public override void UpdateRobotCountLabel()
+    public virtual void UpdateRobotCountLabel()
     {
         // The label reads count/maximum, for example "12/30". At or over the maximum it turns red.
         this.robotCounterLabel.text = RobotHandler.Count() + "/" + ym.factoryInfos[factory.grade].maxRobot;
@@ -356,7 +356,7 @@ public class MainSceneController : SceneController
         }
     }
 
-    public override void NejikoAnim()
+    public virtual void NejikoAnim()
     {
         // A gravity vector of length 0.2 or less counts as level and keeps the idle animation.
         if (robotHandler.gravityVector.magnitude <= 0.2f)
@@ -373,7 +373,7 @@ public class MainSceneController : SceneController
     /// This gates machine taps and the count-based fever start: no mode, no open window, camera at
     /// its start and fever inactive.
     /// </summary>
-    public override bool IsNormalStatus()
+    public virtual bool IsNormalStatus()
     {
         if (shippingMode == true) { return false; }
         if (viewingMode == true) { return false; }
@@ -386,7 +386,7 @@ public class MainSceneController : SceneController
         return true;
     }
 
-    public override bool IsShipEnabled()
+    public virtual bool IsShipEnabled()
     {
         // Shipping stays disabled from entering Wait until fever becomes active.
         if (this.feverModeState == FeverModeStates.OnEnter || this.feverModeState == FeverModeStates.Wait) { return false; }
@@ -398,7 +398,7 @@ public class MainSceneController : SceneController
     /// Locks are saved on a stack, so nested Lock calls restore in reverse order. Every Lock must
     /// be paired with exactly one Unlock.
     /// </summary>
-    public override void PushSceneState()
+    public virtual void PushSceneState()
     {
         MainSceneState sceneState = new MainSceneState();
         sceneState.lockButton = this.IsLockButton();
@@ -412,7 +412,7 @@ public class MainSceneController : SceneController
         this.sceneStates.Push(sceneState);
     }
 
-    public override void Lock()
+    public virtual void Lock()
     {
         PushSceneState();
 
@@ -427,7 +427,7 @@ public class MainSceneController : SceneController
         RobotGravityActive(false);
     }
 
-    public override void Unlock()
+    public virtual void Unlock()
     {
         // Restores the state saved by the matching Lock, undoing only what that Lock changed.
         MainSceneState sceneState = this.sceneStates.Pop() as MainSceneState;
@@ -441,10 +441,10 @@ public class MainSceneController : SceneController
         RobotGravityActive(sceneState.robotGravityActive);
     }
 
-    public override void HideButton() { this.HideButton(false); }
-    public override void ShowButton() { this.ShowButton(false); }
+    public virtual void HideButton() { this.HideButton(false); }
+    public virtual void ShowButton() { this.ShowButton(false); }
 
-    public override void HideButton(bool immediate)
+    public virtual void HideButton(bool immediate)
     {
         MenuButtonShow(false);
         ShippingButtonShow(false);
@@ -457,7 +457,7 @@ public class MainSceneController : SceneController
         }
     }
 
-    public override void ShowButton(bool immediate)
+    public virtual void ShowButton(bool immediate)
     {
         MenuButtonShow(true);
         ShippingButtonShow(true);
@@ -469,7 +469,7 @@ public class MainSceneController : SceneController
         }
     }
 
-    public override void ShippingButtonShow(bool dir)
+    public virtual void ShippingButtonShow(bool dir)
     {
         // The collider is disabled along with the tween, so a hidden button cannot be tapped.
         // Clearing hover stops a highlight from sticking.
@@ -478,28 +478,28 @@ public class MainSceneController : SceneController
         shippingButtonTween.Play(dir);
     }
 
-    public override void MenuButtonShow(bool dir)
+    public virtual void MenuButtonShow(bool dir)
     {
         menuButton.collider.enabled = dir;
         menuButton.SendMessage("OnHover", false);
         menuButtonTween.Play(dir);
     }
 
-    public override void LockButton(bool lockstate)
+    public virtual void LockButton(bool lockstate)
     {
         // Only the colliders change; the buttons stay visible.
         shippingButton.collider.enabled = !lockstate;
         menuButton.collider.enabled = !lockstate;
     }
 
-    public override bool IsLockButton()
+    public virtual bool IsLockButton()
     {
         // Buttons count as locked only when both colliders are disabled.
         if (shippingButton.collider.enabled || menuButton.collider.enabled) { return false; }
         return true;
     }
 
-    public override void LockMachine(bool lockstate)
+    public virtual void LockMachine(bool lockstate)
     {
         // Skipped while no machine exists.
         if (this.machineController != null)
@@ -508,7 +508,7 @@ public class MainSceneController : SceneController
         }
     }
 
-    public override bool IsLockMachine()
+    public virtual bool IsLockMachine()
     {
         // This reads the tap component that SetMachine added.
         if ((this.machineController.GetComponent(typeof(TBTap)) as TBTap).enabled) { return false; }
@@ -516,18 +516,18 @@ public class MainSceneController : SceneController
     }
 
 
-    public override void LockViewingMode(bool lockstate)
+    public virtual void LockViewingMode(bool lockstate)
     {
         this.dragOrbit.enabled = !lockstate;
     }
 
-    public override bool IsLockViewingMode()
+    public virtual bool IsLockViewingMode()
     {
         if (this.dragOrbit.enabled) { return false; }
         return true;
     }
 
-    public override void LockFactoryGard(bool lockstate)
+    public virtual void LockFactoryGard(bool lockstate)
     {
         if (this.factoryController != null)
         {
@@ -535,14 +535,14 @@ public class MainSceneController : SceneController
         }
     }
 
-    public override bool IsLockFactoryGard()
+    public virtual bool IsLockFactoryGard()
     {
         if (this.factoryController.enableGard) { return false; }
         return true;
     }
 
 
-    public override void LockNejikoTap(bool lockstate)
+    public virtual void LockNejikoTap(bool lockstate)
     {
         if (this.nejikoController != null)
         {
@@ -550,28 +550,28 @@ public class MainSceneController : SceneController
         }
     }
 
-    public override bool IsLockNejikoTap()
+    public virtual bool IsLockNejikoTap()
     {
         if ((this.nejikoController.GetComponent(typeof(TBTap)) as TBTap).enabled) { return false; }
         return true;
     }
 
-    public override void RobotTouchActive(bool enable)
+    public virtual void RobotTouchActive(bool enable)
     {
         this.robotHandler.touch = enable;
     }
 
-    public override bool IsRobotTouchActive()
+    public virtual bool IsRobotTouchActive()
     {
         return this.robotHandler.touch ? true : false;
     }
 
-    public override void RobotGravityActive(bool enable)
+    public virtual void RobotGravityActive(bool enable)
     {
         this.robotHandler.gravity = enable;
     }
 
-    public override bool IsRobotGravityActive()
+    public virtual bool IsRobotGravityActive()
     {
         return this.robotHandler.gravity ? true : false;
     }
@@ -616,7 +616,7 @@ public class MainSceneController : SceneController
         }
     }
 
-    public override void OnNejikoClicked()
+    public virtual void OnNejikoClicked()
     {
         // Tapping Nejiko opens the menu only in the plain factory view. With the menu open, it
         // plays an action instead.
@@ -649,7 +649,7 @@ public class MainSceneController : SceneController
         this.CheckShippingFever();
     }
 
-    public override void ShowSettingWindow()
+    public virtual void ShowSettingWindow()
     {
         // Only one settings window at a time, and none during any fever state.
         if (this.settingWindow == null && feverModeState == FeverModeStates.InActive)
@@ -666,12 +666,12 @@ public class MainSceneController : SceneController
         }
     }
 
-    public override void OnMachineTapped()
+    public virtual void OnMachineTapped()
     {
         if (IsNormalStatus()) ShowSettingWindow();
     }
 
-    public override void OnSettingWindowClose(YRSettingWindow settingWindow)
+    public virtual void OnSettingWindowClose(YRSettingWindow settingWindow)
     {
         this.settingWindow = null;
         SceneController.PopWindow();
@@ -685,7 +685,7 @@ public class MainSceneController : SceneController
         this.CheckShippingFever();
     }
 
-    public override void OnStartCreation(YRSettingWindow settingWindow)
+    public virtual void OnStartCreation(YRSettingWindow settingWindow)
     {
         // Cost comes from the amounts chosen in the window. If DecreaseMoney fails, the machine
         // does not start and no deduction is shown.
@@ -701,7 +701,7 @@ public class MainSceneController : SceneController
     }
 
 
-    public override void EnterShippingMode()
+    public virtual void EnterShippingMode()
     {
         if (shippingMode == true) { return; }
 
@@ -725,7 +725,7 @@ public class MainSceneController : SceneController
 
     }
 
-    public override void ExitShippingMode()
+    public virtual void ExitShippingMode()
     {
         // A repeated exit is ignored, so callers such as WaitFeverMode may call this freely.
         if (shippingMode == false) { return; }
@@ -749,7 +749,7 @@ public class MainSceneController : SceneController
         Debug.Log("exit shipping mode");
     }
 
-    public override void ToggleShippingMode()
+    public virtual void ToggleShippingMode()
     {
         // window 表示時はできない
         if (settingWindow != null || menuView != null) { return; }
@@ -765,7 +765,7 @@ public class MainSceneController : SceneController
         }
     }
 
-    public override IEnumerator DontOpenEffect()
+    public virtual IEnumerator DontOpenEffect()
     {
         // With no robots the gate opens for 0.1 s and shuts, as feedback that nothing can ship.
         factoryController.gardOpen = true;
@@ -774,7 +774,7 @@ public class MainSceneController : SceneController
         NGUITools.PlaySound(gardSound);
     }
 
-    public override void OnGardOpen()
+    public virtual void OnGardOpen()
     {
         if (RobotHandler.Count() == 0) {
             StartCoroutine(DontOpenEffect());
@@ -783,12 +783,12 @@ public class MainSceneController : SceneController
         }
     }
 
-    public override void OnGardClose()
+    public virtual void OnGardClose()
     {
         ExitShippingMode();
     }
 
-    public override void PreFeverAction()
+    public virtual void PreFeverAction()
     {
         this.machineController.StartPreFeverAction();
         // The pre-fever notice is shown once, until EnterFeverMode clears the flag.
@@ -803,7 +803,7 @@ public class MainSceneController : SceneController
     /// This locks the same things as Lock but pushes no saved state, so no Unlock follows.
     /// InActivateFeverMode undoes the locks one by one.
     /// </summary>
-    public override void WaitFeverMode()
+    public virtual void WaitFeverMode()
     {
         feverModeState = FeverModeStates.Wait;
         ExitShippingMode();
@@ -825,7 +825,7 @@ public class MainSceneController : SceneController
     /// The intro lasts about 11.2 s (1 + 1 + 3.5 + 2.2 + 0.8 + 2.7) before ActivateFeverMode.
     /// Shipping is refused throughout, because the state is OnEnter.
     /// </summary>
-    public override IEnumerator EnterFeverMode()
+    public virtual IEnumerator EnterFeverMode()
     {
         feverModeState = FeverModeStates.OnEnter;
         feverEnterCollider.SetActiveRecursively(false);
@@ -933,7 +933,7 @@ public class MainSceneController : SceneController
         feverModeState = FeverModeStates.InActive;
     }
 
-    public override FeverModeStates GetFeverModeState()
+    public virtual FeverModeStates GetFeverModeState()
     {
         return feverModeState;
     }
@@ -997,13 +997,13 @@ public class MainSceneController : SceneController
         return true;
     }
 
-    public override void OnFeverButtonClicked()
+    public virtual void OnFeverButtonClicked()
     {
         // A zero interval lets the machine build with no delay during fever.
         this.machine.creationInterval = 0;
     }
 
-    public override void OnCameraFirstPosition()
+    public virtual void OnCameraFirstPosition()
     {
         // Camera viewing stays locked during the tutorial and fever.
         if (TutorialController.IsTutorial("MainTutorial")){ return; }
@@ -1011,7 +1011,7 @@ public class MainSceneController : SceneController
         LockViewingMode(false);
     }
 
-    public override void OnViewingModeEnter()
+    public virtual void OnViewingModeEnter()
     {
         viewingMode = true;
         this.resetButtonTween.Play(true);
@@ -1020,7 +1020,7 @@ public class MainSceneController : SceneController
         LockMachine(true);
     }
 
-    public override void OnViewingModeReseted()
+    public virtual void OnViewingModeReseted()
     {
         LockFactoryGard(false);
         LockNejikoTap(false);
@@ -1029,7 +1029,7 @@ public class MainSceneController : SceneController
         CheckShippingFever();
     }
 
-    public override void OnViewingModeExit()
+    public virtual void OnViewingModeExit()
     {
         // Viewing mode is kept on while any fever state is running.
         if (feverModeState != FeverModeStates.InActive){
@@ -1039,12 +1039,12 @@ public class MainSceneController : SceneController
         this.resetButtonTween.Play(false);
     }
 
-    public override void OnResetButtonClicked()
+    public virtual void OnResetButtonClicked()
     {
         this.dragOrbit.Reset();
     }
 	
-	public override void ShowMachineUpdateResult()
+	public virtual void ShowMachineUpdateResult()
 	{
         var pre = "machine_upgrade_complete";
         var grade = new Boo.Lang.Hash();
@@ -1061,7 +1061,7 @@ public class MainSceneController : SceneController
         StartCoroutine(ShowUpdateResultWindow(Localization.instance.Get("menu_machine_upgrade"), message, postMessage));
 	}
 	
-	public override void ShowFactoryUpdateResult()
+	public virtual void ShowFactoryUpdateResult()
 	{
         var pre = "factory_upgrade_complete";
         var grade = new Boo.Lang.Hash();
@@ -1076,7 +1076,7 @@ public class MainSceneController : SceneController
         StartCoroutine(ShowUpdateResultWindow(Localization.instance.Get("menu_factory_upgrade"), message, postMessage));
     }
 	
-    public override IEnumerator ShowUpdateResultWindow(object title, object message, object postMessage)
+    public virtual IEnumerator ShowUpdateResultWindow(object title, object message, object postMessage)
     {
         // Lock is paired with the Unlock in OnUpdateResultWindowDissapeared. The 1 s wait lets the
         // hidden buttons settle before the window appears.
@@ -1092,7 +1092,7 @@ public class MainSceneController : SceneController
         AudioManager.GetInstance().PlaySE("Complete");
     }
 
-    public override void ShowFeverResultWindow()
+    public virtual void ShowFeverResultWindow()
     {
         // The fever result window is stored in reportWindow, so IsNormalStatus treats it as an
         // open report.
@@ -1107,7 +1107,7 @@ public class MainSceneController : SceneController
         MissionManager.GetInstance().Check(MissionType.Fever);
     }
 
-    public override void ShowReportWindow(Report report)
+    public virtual void ShowReportWindow(Report report)
     {
         // Paired with the Unlock in OnReportWindowDissapeared.
         Lock();
@@ -1120,7 +1120,7 @@ public class MainSceneController : SceneController
         SceneController.PushWindow(reportWindow);
     }
 
-    public override void OnReportWindowDissapeared()
+    public virtual void OnReportWindowDissapeared()
     {
         reportWindow = null;
         SceneController.PopWindow();
@@ -1128,7 +1128,7 @@ public class MainSceneController : SceneController
         ShowButton(false);
     }
 
-    public override void OnFeverResultWindowDissapeared()
+    public virtual void OnFeverResultWindowDissapeared()
     {
         // The fever cleanup runs once, and only if fever has not already ended. This window pops
         // no lock state.
@@ -1141,7 +1141,7 @@ public class MainSceneController : SceneController
         ShowButton(false);
     }
 
-    public override void OnUpdateResultWindowDissapeared()
+    public virtual void OnUpdateResultWindowDissapeared()
     {
         updateResultWindow = null;
         SceneController.PopWindow();
@@ -1164,7 +1164,7 @@ public class MainSceneController : SceneController
             
     }
 
-    public override void OnRobotShipped(Recipe recipe)
+    public virtual void OnRobotShipped(Recipe recipe)
     {
 
         if (feverModeState == FeverModeStates.InActive)
@@ -1182,7 +1182,7 @@ public class MainSceneController : SceneController
         UpdateRobotCountLabel();
     }
 
-    public override void OnRobotSpawned()
+    public virtual void OnRobotSpawned()
     {
 
         CheckFeverCount();
@@ -1190,7 +1190,7 @@ public class MainSceneController : SceneController
         NGUITools.PlaySound(spawnSound);
     }
 
-    public override void OnNews(Notification notification)
+    public virtual void OnNews(Notification notification)
     {
         SceneController.PushNotification(notification);
         if (!TutorialController.IsTutorial("MainTutorial"))

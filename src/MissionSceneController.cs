@@ -73,7 +73,7 @@ public class MissionSceneController : SceneController
 		StartCoroutine_Auto (UpdateItemState());
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		// Normalised scroll position, 0 at the top and 1 at the bottom. If listLength is zero or
 		// below, as when the items fit inside the viewport, this divides by zero or flips sign.
@@ -92,7 +92,7 @@ public class MissionSceneController : SceneController
 	}
 
 				
-	public override IEnumerator UpdateItemState ()
+	public virtual IEnumerator UpdateItemState ()
 	{
 		for (int i = 0; i < missionManager.missions.Length; i ++)
 		{
@@ -104,7 +104,7 @@ public class MissionSceneController : SceneController
 		scrollView.widgetsAreStatic = true;
 	}
 		
-	public override void ShowDetail(int index)
+	public virtual void ShowDetail(int index)
 	{
 		// Only one detail window can be open at a time; a second request is ignored until
 		// CloseMissionDetailWindow clears this.
@@ -137,35 +137,35 @@ public class MissionSceneController : SceneController
 		}
 	}
 
-	public override void LockListView(bool @lock)
+	public virtual void LockListView(bool @lock)
 	{
 		// A zero y scale stops the drag camera from scrolling vertically while a window is open.
 		listCamera.scale.y = !@lock ? 1 : 0;
 	}
 		
-	public override YRMissionItem[] GetMissionItems()
+	public virtual YRMissionItem[] GetMissionItems()
 	{
 		return missionItems;
 	}
 
-	public override void CloseMissionDetailWindow()
+	public virtual void CloseMissionDetailWindow()
 	{
 		detailWindow = null;
 		PopWindow();
 	}
 
-	public override void ChallengeMission()
+	public virtual void ChallengeMission()
 	{
 		missionManager.StartMission(showMissionIndex);
 		StartCoroutine_Auto(UpdateItemState());
 	}
-	public override void RetireMission()
+	public virtual void RetireMission()
 	{
 		missionManager.RetireMission();
 		StartCoroutine_Auto(UpdateItemState());
 	}
 
-	public override void OnMissionItemClicked(int index)
+	public virtual void OnMissionItemClicked(int index)
 	{
 		// The mission is checked first so the item and window both show the refreshed state.
 		this.missionManager.CheckMission(index);
@@ -179,7 +179,7 @@ public class MissionSceneController : SceneController
 		StartCoroutine_Auto(UpdateItemState());
 	}
 
-	public override void OnCompleteButtonClicked()
+	public virtual void OnCompleteButtonClicked()
 	{
 		currentSceneController.StartCoroutine_Auto(currentSceneController.ChangeScene("Complete",new BooLang.Hash {{"CompleteMission","1"}}));
 	}

@@ -228,7 +228,7 @@ public class ReportSceneController : SceneController
 		label.text = label_text;
 	}
 	
-	public override void OnNejikoTapped()
+	public virtual void OnNejikoTapped()
 	{
 		nejikoTapCount++;
 		nejikoController.NejikoAction();

@@ -54,7 +54,7 @@ public class YRAlertDialog : SelreriaGUI
 		return dialog;
 	}
 
-	public override void Start()
+	public virtual void Start()
 	{
 		if ((UnityEngine.Object) AdViewRect.GetInstance() != (UnityEngine.Object) null)
 		{
@@ -163,7 +163,7 @@ public class YRAlertDialog : SelreriaGUI
 		return;
 	}
 
-	public override void SetMessage(
+	public virtual void SetMessage(
 		string title,
 		string message)
 	{
@@ -172,7 +172,7 @@ public class YRAlertDialog : SelreriaGUI
 		return;
 	}
 
-	public override void SetButtonTitle(
+	public virtual void SetButtonTitle(
 		string ok,
 		string cancel)
 	{
@@ -211,7 +211,7 @@ public class YRAlertDialog : SelreriaGUI
 	/// destroys the tweens and enables the buttons, after fade-out it notifies target and destroys
 	/// the dialog.
 	/// </summary>
-	public override void OnAnimationEnd()
+	public virtual void OnAnimationEnd()
 	{
 		int num = this.animationCount;
 		this.animationCount = num + 1;
@@ -254,7 +254,7 @@ public class YRAlertDialog : SelreriaGUI
 	/// target is told before Hide starts the fade-out, so it hears about OK before it hears about
 	/// the dialog disappearing.
 	/// </summary>
-	public override void OnOKButtonClicked()
+	public virtual void OnOKButtonClicked()
 	{
 		if (this.target != null)
 		{
@@ -264,7 +264,7 @@ public class YRAlertDialog : SelreriaGUI
 		return;
 	}
 
-	public override void OnCancelButtonClicked()
+	public virtual void OnCancelButtonClicked()
 	{
 		this.Hide();
 		return;

@@ -13,7 +13,7 @@ public class YRBadgeAttainmentWindow : YRBadgeDetailWindow
 	/// <summary>
 	/// The same text goes to both the Twitter and Facebook share buttons.
 	/// </summary>
-	public override void SetPostMessage(
+	public virtual void SetPostMessage(
 		string postMessage)
 	{
 		this.twitterButton.message = postMessage;

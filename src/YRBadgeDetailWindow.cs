@@ -16,13 +16,13 @@ public class YRBadgeDetailWindow : SelreriaGUI
 
     private bool animDir;
 
-    public override void Start()
+    public virtual void Start()
     {
         this.animDir = true;
         return;
     }
 
-    public override void SetMessage(
+    public virtual void SetMessage(
         string req)
     {
         this.requirement = req;
@@ -34,7 +34,7 @@ public class YRBadgeDetailWindow : SelreriaGUI
     /// Ignored while animDir is true (showing). Only the end of the reverse animation started by
     /// Hide notifies target and destroys the window.
     /// </summary>
-    public override void OnAnimationEnd()
+    public virtual void OnAnimationEnd()
     {
         if (this.animDir)
         {

@@ -6,7 +6,7 @@ using UnityScript.Lang;
 [Serializable]
 public class YRCarruselPager : SelreriaGUI
 {
-	public override void SetIndex(
+	public virtual void SetIndex(
 		int index)
 	{
 		// The label shows the index counting from 1, while the GameObject name keeps the 0-based
@@ -17,7 +17,7 @@ public class YRCarruselPager : SelreriaGUI
 		return;
 	}
 
-	public override void OnClick()
+	public virtual void OnClick()
 	{
 		if (this.target != null)
 		{
@@ -27,7 +27,7 @@ public class YRCarruselPager : SelreriaGUI
 		return;
 	}
 
-	public override void ChangeColor(
+	public virtual void ChangeColor(
 		Color color)
 	{
 		UISprite kind = (UISprite)this.GetComponentInChildren(typeof(UISprite));

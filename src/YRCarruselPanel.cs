@@ -15,7 +15,7 @@ public class YRCarruselPanel : SelreriaGUI
     /// Passes presses on to the carousel view as OnFingerDown or OnFingerUp. Does nothing until
     /// SetCarruselView has been called.
     /// </summary>
-    public override void OnPress(
+    public virtual void OnPress(
         bool pressed)
     {
         if (this.carruselView == null)
@@ -34,7 +34,7 @@ public class YRCarruselPanel : SelreriaGUI
         return;
     }
 
-    public override void SetCarruselView(
+    public virtual void SetCarruselView(
         YRCarruselView carruselView_)
     {
         this.carruselView = carruselView_;

@@ -22,7 +22,7 @@ public class YRCarruselView : SelreriaGUI {
 	/// <summary>
 	/// Each given object must carry a YRCarruselPanel, or its slot in pages is null and Init fails.
 	/// </summary>
-	override public void SetCarruselPanels(GameObject[] pages_) {
+	virtual public void SetCarruselPanels(GameObject[] pages_) {
 		pages = new YRCarruselPanel[pages_.Length];
 		for (var i = 0; i < pages_.Length; i++) {
 			AddToParent(scrollView, pages_[i]);
@@ -38,7 +38,7 @@ public class YRCarruselView : SelreriaGUI {
 		else this.enabled = false;
 	}
 	
-	override public void Init() {
+	virtual public void Init() {
 		for (var i = 0; i < pages.Length; i++) {
 			// Pages sit side by side one pageWidth apart, so page i is shown by moving the scroll
 			// view to -i * pageWidth.
@@ -75,7 +75,7 @@ public class YRCarruselView : SelreriaGUI {
 		this.enabled = true;
 	}
 	
-	override public void Update() {
+	virtual public void Update() {
 		if (!fingerDown) {
 			// While no finger is down, the scroll view eases toward the current page; damping 4
 			// covers about 4 * deltaTime of the remaining distance each frame.
@@ -83,26 +83,26 @@ public class YRCarruselView : SelreriaGUI {
 		}
 	}
 
-	override public int GetCurrentIndex() {
+	virtual public int GetCurrentIndex() {
 		return currentIndex;
 	}
 	
-	override public void OnEnable() {
+	virtual public void OnEnable() {
 		FingerGestures.OnFingerSwipe += OnFingerSwipe;
 		recieveSwipe = true;
 	}
 	
-	override public void OnDisable() {
+	virtual public void OnDisable() {
 		FingerGestures.OnFingerSwipe -= OnFingerSwipe;
 		recieveSwipe = false;
 	}
 	
-	override public void OnFingerDown() {
+	virtual public void OnFingerDown() {
 		fingerDown = true;
 		changedIndex = false;
 	}
 	
-	override public void OnFingerUp() {
+	virtual public void OnFingerUp() {
 		fingerDown = false;
 		// On release, the page switches one step only when a neighbour lies closer than the
 		// current page, so a short drag springs back.
@@ -117,7 +117,7 @@ public class YRCarruselView : SelreriaGUI {
 		else if (distance > rightDistance) ChangePage(currentIndex + 1);
 	}
 	
-	override public void OnFingerSwipe(int fingerIndex, Vector2 startPos, FingerGestures.SwipeDirection direction, float velocity) {
+	virtual public void OnFingerSwipe(int fingerIndex, Vector2 startPos, FingerGestures.SwipeDirection direction, float velocity) {
 		if (!recieveSwipe) return;
 		if (velocity > swipeTh) {
 			if (direction == FingerGestures.SwipeDirection.Right && currentIndex > 0) {
@@ -128,7 +128,7 @@ public class YRCarruselView : SelreriaGUI {
 		}
 	}
 	
-	override public void ChangePage(int index) {
+	virtual public void ChangePage(int index) {
 		// changedIndex allows one page change per touch, so a swipe and the release that follows
 		// it cannot both move the page.
 		if (changedIndex) return;
@@ -138,7 +138,7 @@ public class YRCarruselView : SelreriaGUI {
 		changedIndex = true;
 	}
 	
-	override public void OnPagerClicked(int index) {
+	virtual public void OnPagerClicked(int index) {
 		// A pager click clears the once-per-touch lock so the jump always goes through, even to a
 		// distant page.
 		changedIndex = false;

@@ -15,7 +15,7 @@ public class YRDesignIndexItem : YRCarruselPanel {
 	GameObject newIcon;
 	GameObject cautionIcon;
 
-	override public void SetRobot(GameObject robot) {
+	virtual public void SetRobot(GameObject robot) {
 		var oldRobot = robotView.transform.Find("Robot");
 		// The robot from an earlier call is found by the name "Robot" and destroyed, so it must
 		// keep that name.
@@ -25,26 +25,26 @@ public class YRDesignIndexItem : YRCarruselPanel {
 		robot.name = "Robot";
 	}
 	
-	override public void SetTypeNumber(int number) {
+	virtual public void SetTypeNumber(int number) {
 		// index keeps the zero-based number, while the label shows it one-based: 0 becomes
 		// "Type.1".
 		index = number;
 		typeNumber.text = "Type." + (number + 1);
 	}
 	
-	override public void SetRobotName(string name) {
+	virtual public void SetRobotName(string name) {
 		robotName.text = name;
 	}
 	
-	override public void SetUBadgeState(bool state) {
+	virtual public void SetUBadgeState(bool state) {
 		uBadgeIcon.SetActiveRecursively(state);
 	}
 	
-	override public void SetSBadgeState(bool state) {
+	virtual public void SetSBadgeState(bool state) {
 		sBadgeIcon.SetActiveRecursively(state);
 	}
 
-	override public void AddNewIcon() {
+	virtual public void AddNewIcon() {
 		// Only one badge of each kind is created, however often Add is called.
 		if (newIcon == null) {
 			newIcon = InstantiateToParent(gameObject, (GameObject)Load("NewIcon"));
@@ -52,14 +52,14 @@ public class YRDesignIndexItem : YRCarruselPanel {
 		}
 	}
 
-	override public void AddCautionIcon() {
+	virtual public void AddCautionIcon() {
 		if (cautionIcon == null) {
 			cautionIcon = InstantiateToParent(gameObject, (GameObject)Load("CautionIcon"));
 			cautionIcon.transform.localPosition = new Vector3(-91, 68, 0);
 		}
 	}
 
-	override public bool RemoveNewIcon() {
+	virtual public bool RemoveNewIcon() {
 		if (newIcon != null) {
 			// Returns true only when an icon was present, so callers can tell whether anything
 			// changed.
@@ -69,7 +69,7 @@ public class YRDesignIndexItem : YRCarruselPanel {
 		return false;
 	}
 	
-	override public bool RemoveCautionIcon() {
+	virtual public bool RemoveCautionIcon() {
 		if (cautionIcon != null) {
 			Destroy(cautionIcon);
 			return true;

@@ -5,7 +5,7 @@ using UnityEngine;
 public class YRDesignIndexPanel : YRCarruselPanel {
 	public YRDesignIndexItem[] items;
 	
-	override public void OnItemClicked(GameObject sender) {
+	virtual public void OnItemClicked(GameObject sender) {
 		if (target != null) target.SendMessage("OnItemClicked", sender.GetComponent(typeof(YRDesignIndexItem)) as YRDesignIndexItem, SendMessageOptions.DontRequireReceiver);
 	}
 	

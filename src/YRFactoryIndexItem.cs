@@ -6,7 +6,7 @@ public class YRFactoryIndexItem : YRShopIndexItem {
 	public UILabel factoryName;
 	public UISprite factoryImage;
 	
-	override public void SetFactoryInfo(FactoryInfo factoryInfo) {
+	virtual public void SetFactoryInfo(FactoryInfo factoryInfo) {
 		factoryName.text = factoryInfo.GetDisplayName();
 		// Prices are shown as the raw value followed by "G".
 		valueLabel.text = factoryInfo.factoryValue + "G";

@@ -18,7 +18,7 @@ public class YRFuelBar : SelreriaGUI {
 	public GameObject fuelBar;
 	public GameObject fuelBarBG;
 	
-	override public void Start() {
+	virtual public void Start() {
 		ym = SelreriaManager.GetInstance();
 		machine = MachineDataManager.GetInstance().GetData() as MachineData;
 		
@@ -43,7 +43,7 @@ public class YRFuelBar : SelreriaGUI {
 		(fuelBar.GetComponent(typeof(UISprite)) as UISprite).color = NormalColor;
 	}
 	
-	override public void Update() {
+	virtual public void Update() {
 		UpdateFuelLabel(true);
 	}
 	
@@ -90,7 +90,7 @@ public class YRFuelBar : SelreriaGUI {
 		}
 	}
 	
-	override public void Fever(bool fever) {
+	virtual public void Fever(bool fever) {
 		if (fever) {
 			TweenColor.Begin(fuelBar, 0.5f, FeverColor);
 		} else {

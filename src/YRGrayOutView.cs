@@ -7,7 +7,7 @@ public class YRGrayOutView : SelreriaGUI {
 	
 	bool hideFlag = false;
 	
-	override public void Start() {
+	virtual public void Start() {
 		// Sample(0) starts the view at the tween's start colour before any play.
 		tweenColor.Sample(0);
 	}
@@ -17,7 +17,7 @@ public class YRGrayOutView : SelreriaGUI {
 		hideFlag = true;
 	}
 	
-	override public void OnEndTweenColor() {
+	virtual public void OnEndTweenColor() {
 		// The tween also ends after fading in; only after Hide does it notify and destroy the
 		// view.
 		if (hideFlag) {

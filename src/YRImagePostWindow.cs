@@ -7,7 +7,7 @@ public class YRImagePostWindow : YRMessagePostWindow {
 	private Texture2D image;
 	private Texture2D thumbTex;
 	
-	public override void Show(SNS sns, String message, Texture2D image) {
+	public virtual void Show(SNS sns, String message, Texture2D image) {
 		this.image = image;
 		base.Show(sns, message);
 	}
@@ -44,7 +44,7 @@ public class YRImagePostWindow : YRMessagePostWindow {
 	/// Both textures are owned here and freed with the window, so the image must not be used after
 	/// the window is destroyed.
 	/// </summary>
-	override public void OnDestroy() {
+	virtual public void OnDestroy() {
 		if (image) Destroy(image);
 		if (thumbTex) Destroy(thumbTex);
 	}

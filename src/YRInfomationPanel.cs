@@ -33,15 +33,15 @@ public class YRInfomationPanel : SelreriaGUI {
 
     GameObject receiptPrefab;
 
-    override public void OnEnable() {
+    virtual public void OnEnable() {
         NotificationCenter.DefaultCenter.AddObserver(this, "OnMoneyIncreased");
     }
 
-    override public void OnDisable() {
+    virtual public void OnDisable() {
         NotificationCenter.DefaultCenter.RemoveObserver(this, "OnMoneyIncreased");
     }
 
-    override public void Start() {
+    virtual public void Start() {
         userData = UserDataManager.GetInstance().GetData() as UserData;
         designData = DesignDataManager.GetInstance().GetData() as DesignData;
         
@@ -77,16 +77,16 @@ public class YRInfomationPanel : SelreriaGUI {
         roleCount = false;
     }
 	
-	override public void OnMoneyIncreased(NotificationCenter.Notification notification) {
+	virtual public void OnMoneyIncreased(NotificationCenter.Notification notification) {
         var receipt = notification.data["receipt"] as Receipt;
         IssueReceipt(receipt.text, receipt.money, receipt.ship);
     }
 
-    override public void UpdateMoneyLabel() {
+    virtual public void UpdateMoneyLabel() {
         UpdateMoneyLabelWithMoney(userData.money);
     }
 
-    override public void UpdateShippingLabel() {
+    virtual public void UpdateShippingLabel() {
         UpdateShippingLabelWithShip(designData.totalShippedQuantity);
     }
 
@@ -101,7 +101,7 @@ public class YRInfomationPanel : SelreriaGUI {
 		totalShippingLabel.text = "" + ship;
 	}
 	
-	override public void IncreaseIdleMoney(int _money) {
+	virtual public void IncreaseIdleMoney(int _money) {
 		idleMoney += _money;
 		// The target is capped at UserData.MAX_MONEY, so the display never counts past it.
 		if (idleMoney > UserData.MAX_MONEY) idleMoney = UserData.MAX_MONEY;
@@ -109,7 +109,7 @@ public class YRInfomationPanel : SelreriaGUI {
 		starEffect.Emit(3);
 	}
 	
-	override public void DecreaseMoney(int _money) {
+	virtual public void DecreaseMoney(int _money) {
 		idleMoney -= _money;
 		if (idleMoney < 0) idleMoney = 0;
 		// Decreases skip the count-up and show the new amount at once, floored at 0.
@@ -117,7 +117,7 @@ public class YRInfomationPanel : SelreriaGUI {
 		UpdateMoneyLabelWithMoney(money);
 	}
 	
-	override public IEnumerator IncreaseIdleShip(int _ship) {
+	virtual public IEnumerator IncreaseIdleShip(int _ship) {
         // A zero shipment leaves the label as is and skips the highlight.
         if (_ship != 0) {
     		ship = idleShip += _ship;
@@ -128,7 +128,7 @@ public class YRInfomationPanel : SelreriaGUI {
         }
 	}
 	
-	override public void IssueReceipt(String text, int money, int ship) {
+	virtual public void IssueReceipt(String text, int money, int ship) {
 		// Receipts go under this panel's parent, which must exist.
 		var receipt = InstantiateToParent(transform.parent.gameObject, receiptPrefab);
         var rr = (YRReceipt)receipt.GetComponent(typeof(YRReceipt));

@@ -6,7 +6,7 @@ public class YRMachineIndexItem : YRShopIndexItem {
 	public UILabel machineName;
 	public GameObject machineView;
 	
-	override public void SetMachineInfo(MachineInfo machineInfo) {
+	virtual public void SetMachineInfo(MachineInfo machineInfo) {
 		machineName.text = machineInfo.GetDisplayName();
 		valueLabel.text = machineInfo.machineValue + "G";
 		descriptionLabel.text = machineInfo.GetDescription();

@@ -9,7 +9,7 @@ public class YRMenuView : SelreriaGUI {
 	
 	bool animationFlag = false;
 	
-	override public void Start() {
+	virtual public void Start() {
 		menuPanelTween.Sample(0);
 		
 		if ((DesignDataManager.GetInstance().GetData() as DesignData).HaveUnread()) AddNotification("Design");
@@ -52,12 +52,12 @@ public class YRMenuView : SelreriaGUI {
 		menuPanelTween.Play(false);
 	}
 	
-	override public void OnCancel() {
+	virtual public void OnCancel() {
 		Hide();
 		if (target != null) target.SendMessage("OnMenuViewCancel", this, SendMessageOptions.DontRequireReceiver);
 	}
 	
-	override public void OnEndAnimation() {
+	virtual public void OnEndAnimation() {
 		// The closing tween end destroys the menu only when a target exists; without one it stays
 		// in the scene.
 		if (!animationFlag && target != null) {
@@ -66,7 +66,7 @@ public class YRMenuView : SelreriaGUI {
 		}
 	}
 	
-	override public void OnSceneChangeButtonClicked(GameObject sender) {
+	virtual public void OnSceneChangeButtonClicked(GameObject sender) {
 		// In tutorials, any button leads to the next tutorial scene, whichever was pressed.
 		if (TutorialController.IsTutorial("MainTutorial")) SceneController.currentSceneController.ChangeScene("Tutorial_Design");
 		else if (TutorialController.IsTutorial("DesignTutorial")) SceneController.currentSceneController.ChangeScene("Tutorial_Mission");
@@ -93,7 +93,7 @@ public class YRMenuView : SelreriaGUI {
 		}
 	}
 	
-	override public void AddNotification(string name) {
+	virtual public void AddNotification(string name) {
 		switch (name) {
 			case "Design":
 				// The Design badge goes on the first button and the Mission badge on the third;

@@ -27,7 +27,7 @@ public class YRMessagePostWindow : SelreriaGUI {
 	
 	protected bool isLoginProcess;
 
-	public override void OnEnable () {
+	public virtual void OnEnable () {
 		// Login results arrive as notifications, so they are only heard while the window is
 		// enabled.
 		NotificationCenter.DefaultCenter.AddObserver(this, "TwitterLoginSucceeded");
@@ -37,7 +37,7 @@ public class YRMessagePostWindow : SelreriaGUI {
 		NotificationCenter.DefaultCenter.AddObserver(this, "FacebookLoginFailed");
 	}
 
-	public override void OnDisable () {
+	public virtual void OnDisable () {
 		NotificationCenter.DefaultCenter.RemoveObserver(this, "TwitterLoginSucceeded");
 		NotificationCenter.DefaultCenter.RemoveObserver(this, "TwitterLoginFailed");
 		NotificationCenter.DefaultCenter.RemoveObserver(this, "TwitterInitialized");
@@ -49,7 +49,7 @@ public class YRMessagePostWindow : SelreriaGUI {
 	/// On return from the login app, waits a second for a result notification; if login is still
 	/// pending, it is treated as failed.
 	/// </summary>
-	public override IEnumerator OnApplicationPause (bool pause) {
+	public virtual IEnumerator OnApplicationPause (bool pause) {
 		if (!pause) {
 			yield return new WaitForSeconds(1);
 			if (isLoginProcess) {
@@ -59,12 +59,12 @@ public class YRMessagePostWindow : SelreriaGUI {
 		}
 	}
 	
-	public override void Start () {
+	public virtual void Start () {
 		tweenPosition.Sample(0);
 		tweenColor.Sample(0);
 	}
 	
-	public override void Show (SNS sns, string message) {
+	public virtual void Show (SNS sns, string message) {
 		this.message = message;
 		messageLabel.text = message;
 		// On Android the fade starts at once, before any login; elsewhere it starts with the
@@ -105,7 +105,7 @@ public class YRMessagePostWindow : SelreriaGUI {
 		}
 	}
 	
-	protected override void ShowMessageWindow () {
+	protected virtual void ShowMessageWindow () {
 		tweenPosition.Play(true);
 		animationDir = true;
 		if (Application.platform != RuntimePlatform.Android) tweenColor.Play(true);
@@ -117,7 +117,7 @@ public class YRMessagePostWindow : SelreriaGUI {
 		animationDir = false;
 	}
 
-	public override void OnOKButtonClicked () {
+	public virtual void OnOKButtonClicked () {
 		if (sns == SNS.Twitter) {
 			TwitterHelper.PostMessage(message);
 		} else {
@@ -129,45 +129,45 @@ public class YRMessagePostWindow : SelreriaGUI {
 		Hide();
 	}
 
-	public override void OnAnimationEnd () {
+	public virtual void OnAnimationEnd () {
 		// Only the slide-out end destroys the window; the slide-in end must be ignored.
 		if (animationDir) return;
 		if (target != null) target.SendMessage(disappearedMessage, this, SendMessageOptions.DontRequireReceiver);
 		Destroy(gameObject);
 	}
 
-	public override void OnCancelButtonClicked () {
+	public virtual void OnCancelButtonClicked () {
 		Hide();
 	}
 
-	public override void TwitterInitialized () {
+	public virtual void TwitterInitialized () {
 		// Login runs only for a post this window started, so notifications meant for others are
 		// ignored.
 		if (isLoginProcess) TwitterHelper.Login();
 	}
 
-	public override void TwitterLoginSucceeded () {
+	public virtual void TwitterLoginSucceeded () {
 		if (isLoginProcess) {
 			ShowMessageWindow();
 			isLoginProcess = false;
 		}
 	}
 
-	public override void TwitterLoginFailed () {
+	public virtual void TwitterLoginFailed () {
 		if (isLoginProcess) {
 			Hide();
 			isLoginProcess = false;
 		}
 	}
 
-	public override void FacebookLoginSucceeded () {
+	public virtual void FacebookLoginSucceeded () {
 		if (isLoginProcess) {
 			ShowMessageWindow();
 			isLoginProcess = false;
 		}
 	}
 
-	public override IEnumerator FacebookLoginFailed () {
+	public virtual IEnumerator FacebookLoginFailed () {
 		// A short delay before handling the failure, so the window hides one tenth of a second
 		// later.
 		yield return new WaitForSeconds(0.1f);

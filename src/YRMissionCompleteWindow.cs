@@ -57,7 +57,7 @@ public class YRMissionCompleteWindow : YRMissionDetailWindow {
 		}
 	}
 	
-	public override void OnStamp () {
+	public virtual void OnStamp () {
 		(closeButton.GetComponent(typeof(UIButton)) as UIButton).isEnabled = true;
 		SetButtonLabelColor(closeButton, Color.white);
 		SceneController.LockEscapeButton(false);

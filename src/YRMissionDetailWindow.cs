@@ -18,7 +18,7 @@ public class YRMissionDetailWindow : SelreriaGUI {
 	
 	protected Mission mission;
 	
-	public override void Start () {
+	public virtual void Start () {
 		// During the mission tutorial both buttons are locked; UnlockStartButton enables OK again
 		// later.
 		if (TutorialController.IsTutorial("MissionTutorial")) {
@@ -30,7 +30,7 @@ public class YRMissionDetailWindow : SelreriaGUI {
 		}
 	}
 	
-	public override void OnOkButtonClicked () {
+	public virtual void OnOkButtonClicked () {
 		// If a mission is already running, the player must confirm retiring it before the new one
 		// starts.
 		if (MissionManager.GetInstance().GetCurrentMission() != null) {
@@ -43,18 +43,18 @@ public class YRMissionDetailWindow : SelreriaGUI {
 		TutorialController.Done("MissionTutorial" , "StartMission");
 	}
 
-	public override void OnAlertOKButtonClicked () {
+	public virtual void OnAlertOKButtonClicked () {
 		// The old mission is retired before the new one is challenged, so only one mission runs at
 		// a time.
 		MissionManager.GetInstance().RetireMission();
 		ChallengeMmission();
 	}
 	
-	public override void OnAlertDisappeared () {
+	public virtual void OnAlertDisappeared () {
 		SceneController.PopWindow();
 	}
 
-	public override void ChallengeMmission () {
+	public virtual void ChallengeMmission () {
 		if (target != null) target.SendMessage("ChallengeMission", SendMessageOptions.DontRequireReceiver);
 		// Checks the new mission at once, in case its conditions are already met.
 		MissionManager.GetInstance().Check(MissionType.Pool);
@@ -63,19 +63,19 @@ public class YRMissionDetailWindow : SelreriaGUI {
 		SceneController.PushNotificationMessage(Localization.instance.Get("mission_start"));
 	}
 	
-	public override void OnCancelButtonClicked () {
+	public virtual void OnCancelButtonClicked () {
 		Hide();
 	}
 
-	public override void OnAnimationEnd () {
+	public virtual void OnAnimationEnd () {
 		// animationDir tells whether the tween that just ended was the slide-in (true) or the
 		// slide-out (false).
 		if (animationDir) OnAppear(); else OnDisappear();
 	}
 
-	public override void OnAppear () {}
+	public virtual void OnAppear () {}
 
-	public override void OnDisappear () {
+	public virtual void OnDisappear () {
 		if (target != null) target.SendMessage("CloseMissionDetailWindow", SendMessageOptions.DontRequireReceiver);
 		Destroy(gameObject);
 	}
@@ -92,7 +92,7 @@ public class YRMissionDetailWindow : SelreriaGUI {
 		animationDir = false;
 	}
 	
-	public override void SetMissionInfo (Mission mission) {
+	public virtual void SetMissionInfo (Mission mission) {
 		this.mission = mission;
 		noLabel.text = string.Format("{0:D2}: ", mission.missionId + 1);
 		titleLabel.text = mission.GetTitle();
@@ -101,7 +101,7 @@ public class YRMissionDetailWindow : SelreriaGUI {
 		SetButtonLabel(okButton, "Challenge");
 	}
 	
-	public override void UnlockStartButton () {
+	public virtual void UnlockStartButton () {
 		(okButton.GetComponent(typeof(UIButton)) as UIButton).isEnabled = true;
 		SetButtonLabelColor(okButton, Color.white);
 	}

@@ -13,7 +13,7 @@ public class YRMissionItem : SelreriaGUI {
 	public UILabel compensationLabel;
 	public UISprite newIcon;
 	
-	public override void SetMission (Mission mission) {
+	public virtual void SetMission (Mission mission) {
 		// Clicks report the missionId, not the item's place in the list.
 		index = mission.missionId;
 		var data = MissionDataManager.GetInstance().GetData() as MissionData;
@@ -45,19 +45,34 @@ public class YRMissionItem : SelreriaGUI {
 		this.mission = mission;
 	}
 
-	public override void OnItemClicked () {
+	public virtual void OnItemClicked () {
 		if (target != null) target.SendMessage("OnMissionItemClicked", index, SendMessageOptions.DontRequireReceiver);
 	}
 
-	public override void SetListCamera (UIDraggableCamera camera) {
+	public virtual void SetListCamera (UIDraggableCamera camera) {
 		var drag = GetComponentInChildren(typeof(UIDragCamera)) as UIDragCamera;
 		if (drag != null) drag.draggableCamera = camera;
 	}
 
-	public override void ChangeAlpha (float alpha) {
+	public virtual void ChangeAlpha (float alpha) {
 		Component[] widgets = GetComponentsInChildren(typeof(UIWidget));
 		foreach (UIWidget widget in widgets) {
 			widget.alpha = alpha;
 		}
+	}
+
+	/// <summary>
+	/// Fills the labels for the mission's state. The lock panel covers a Disabled mission and the
+	/// new icon marks an Enabled one that has not been opened yet.
+	/// </summary>
+	public virtual void UpdateState (MissionStates state) {
+		noLabel.text = string.Format("{0:D2}: ", mission.missionId + 1);
+		titleLabel.text = mission.GetTitle();
+		compensationLabel.text = mission.compensation + "G";
+		if (state == MissionStates.Doing) stateLabel.text = Localization.instance.Get("mission_state_doing");
+		else if (state == MissionStates.Completed || state == MissionStates.Done) stateLabel.text = Localization.instance.Get("mission_state_complete");
+		else stateLabel.text = string.Empty;
+		lockPanel.SetActiveRecursively(state == MissionStates.Disabled);
+		newIcon.gameObject.SetActiveRecursively(state == MissionStates.Enabled);
 	}
 }

@@ -9,15 +9,15 @@ public class YRMissionStatePanel : SelreriaGUI {
 	public int missionId;
 	public MissionStates state;
 	
-	public override void OnEnable () {
+	public virtual void OnEnable () {
 		NotificationCenter.DefaultCenter.AddObserver(this, "OnMissionCompleted");
 	}
 	
-	public override void OnDisable () {
+	public virtual void OnDisable () {
 		NotificationCenter.DefaultCenter.RemoveObserver(this, "OnMissionCompleted");
 	}
 
-	public override void Start () {
+	public virtual void Start () {
 		// The state is set only once, when the panel starts; after that only the completion
 		// notification changes it.
 		if (MissionManager.GetInstance().GetCurrentMission() == null) {
@@ -30,14 +30,14 @@ public class YRMissionStatePanel : SelreriaGUI {
 		}
 	}
 	
-	public override void OnMissionCompleted (NotificationCenter.Notification notification) {
+	public virtual void OnMissionCompleted (NotificationCenter.Notification notification) {
 		SetButtonLabel(showDetailButton, Localization.instance.Get("mission_state_complete"));
 		state = MissionStates.Completed;
 		// The tint is applied again in Show, because hiding the button can lose it.
 		TweenColor.Begin(showDetailButton, 0.5f, Color.blue);
 	}
 
-	public override void ShowIfActive () {
+	public virtual void ShowIfActive () {
 		if (state != MissionStates.Disabled) Show();
 	}
 	
@@ -50,7 +50,7 @@ public class YRMissionStatePanel : SelreriaGUI {
 		showDetailButton.SetActiveRecursively(false);
 	}
 	
-	public override void ShowDetail () {
+	public virtual void ShowDetail () {
 		var missionData = MissionDataManager.GetInstance().GetData() as MissionData;
 		var userData = UserDataManager.GetInstance().GetData() as UserData;
 		// The completion scene is shown only if the player has not yet completed a mission and
@@ -62,7 +62,7 @@ public class YRMissionStatePanel : SelreriaGUI {
 		}
 	}
 	
-	public override void Lock (bool @lock) {
+	public virtual void Lock (bool @lock) {
 		// Locking turns off only the collider, so the button stays visible but ignores taps.
 		showDetailButton.collider.enabled = !@lock;
 	}

@@ -15,7 +15,7 @@ public class YRNotificationPanel : SelreriaGUI {
 	/// After sliding in, the notice waits waitTime seconds and then slides out. After sliding out
 	/// it is destroyed, but only when a target is set.
 	/// </summary>
-	public override IEnumerator OnAnimationEnd () {
+	public virtual IEnumerator OnAnimationEnd () {
 		if (animationDir) {
 			yield return new WaitForSeconds(waitTime);
 			Hide();
@@ -25,7 +25,7 @@ public class YRNotificationPanel : SelreriaGUI {
 		}
 	}
 	
-	public override void Show (string message) {
+	public virtual void Show (string message) {
 		// Resets to the tween's start so each notice slides in from the same place.
 		transform.localPosition = tweenPosition.from;
 		messageLabel.text = message;

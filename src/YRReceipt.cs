@@ -19,7 +19,7 @@ public class YRReceipt : SelreriaGUI {
 	[System.NonSerialized]
 	private static YRReceipt lastReceipt;
 	
-	public override void Show (GameObject target, string label, int _money,int _quantity) {
+	public virtual void Show (GameObject target, string label, int _money,int _quantity) {
 		// Receipts shown while another is still live stack downward one label height each. The
 		// count restarts at 0 after position 13 or once none is live.
 		if (!lastReceipt) stack = 0;
@@ -44,13 +44,13 @@ public class YRReceipt : SelreriaGUI {
 		appearAnim.Play(true);
 	}
 
-	public override IEnumerator OnEndAppear () {
+	public virtual IEnumerator OnEndAppear () {
 		yield return new WaitForSeconds(animationDuration);
 		dissapearAnim.Play(true);
 		fadeoutAnim.Play(true);
 	}
 	
-	public override void OnEndDisappear () {
+	public virtual void OnEndDisappear () {
 		// Clears the shared reference only if no newer receipt has taken it, so stacking restarts
 		// when the last one ends.
 		if (lastReceipt == this) lastReceipt = null;

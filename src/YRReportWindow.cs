@@ -19,7 +19,7 @@ public class YRReportWindow :  SelreriaGUI {
 	/// Sets both labels and the share text for the daily report, then slides the window in;
 	/// tweenDir marks the direction so OnAnimationEnd ignores the opening tween.
 	/// </summary>
-	public override  void Show(int v, int s) {
+	public virtual  void Show(int v, int s) {
 		valueLabel.text = v + string.Empty;
 		shippingLabel.text = s + string.Empty;
 		string message = SelreriaManager.PreComposePostMessage(Localization.instance.Get("post_report_one_day"));
@@ -48,7 +48,7 @@ public class YRReportWindow :  SelreriaGUI {
 	/// Runs after both tweens; only the closing one (tweenDir false) notifies the target and
 	/// destroys the window.
 	/// </summary>
-	public override  void OnAnimationEnd() {
+	public virtual  void OnAnimationEnd() {
 		if (tweenDir) {
 			return;
 		}

@@ -37,7 +37,7 @@ public class YRRobotDetailWindow :  SelreriaGUI {
 	/// <summary>
 	/// Starts at the tween's from position so the first Hide tween begins from a known place.
 	/// </summary>
-	public override  void Start() {
+	public virtual  void Start() {
 		transform.position = tweenPosition.from;
 		blind.SetActiveRecursively(false);
 		badgeDetailWindowPrefab = (GameObject)Load(typeof(YRBadgeDetailWindow));
@@ -54,7 +54,7 @@ public class YRRobotDetailWindow :  SelreriaGUI {
 		}
 	}
 	
-	public override  void OnCloseButtonClicked(GameObject sender) {
+	public virtual  void OnCloseButtonClicked(GameObject sender) {
 	}
 	
 	public override  void Hide() {
@@ -65,7 +65,7 @@ public class YRRobotDetailWindow :  SelreriaGUI {
 	/// Notifies the target before Destroy, since the message cannot be sent from a destroyed
 	/// object.
 	/// </summary>
-	public override  void Close(object sender) {
+	public virtual  void Close(object sender) {
 		if (target != null) {
 			target.SendMessage("OnDetailWindowDisappeared", SendMessageOptions.DontRequireReceiver);
 		}
@@ -76,7 +76,7 @@ public class YRRobotDetailWindow :  SelreriaGUI {
 	/// robotId indexes the recipe book and every DesignData array, so it must be in range for all
 	/// of them.
 	/// </summary>
-	public override  void SetRobotData(int robotId) {
+	public virtual  void SetRobotData(int robotId) {
 		recipe = SelreriaManager.GetInstance().masterRecipeBook.recipes[robotId];
 		DesignData data = DesignDataManager.GetInstance().GetData() as DesignData;
 		robotName.text = recipe.GetRobotName();
@@ -132,7 +132,7 @@ public class YRRobotDetailWindow :  SelreriaGUI {
 			}
 	}
 	
-	public override  void ShowBadgeDetailWindow(string message) {
+	public virtual  void ShowBadgeDetailWindow(string message) {
 		GameObject instance = InstantiateToParent(SceneController.currentSceneController.gameObject, badgeDetailWindowPrefab);
 		badgeDetailWindow = (YRBadgeDetailWindow)instance.GetComponent(typeof(YRBadgeDetailWindow));
 		badgeDetailWindow.target = gameObject;
@@ -140,7 +140,7 @@ public class YRRobotDetailWindow :  SelreriaGUI {
 		SceneController.PushWindow(badgeDetailWindow);
 	}
 	
-	public override  void ShowBadgeAttainmentWindow(string message, string postMessage) {
+	public virtual  void ShowBadgeAttainmentWindow(string message, string postMessage) {
 		GameObject instance = InstantiateToParent(SceneController.currentSceneController.gameObject, badgeAttainmentWindowPrefab);
 		// Stored in the same field as the detail window so the null check in the badge handlers
 		// blocks a second window of either kind.
@@ -151,7 +151,7 @@ public class YRRobotDetailWindow :  SelreriaGUI {
 		SceneController.PushWindow(badgeDetailWindow);
 	}
 	
-	public override  void OnUnifyBadgeClicked() {
+	public virtual  void OnUnifyBadgeClicked() {
 		// Ignores clicks while a badge window is open; OnBadgeDetailWindowDisappeared clears the
 		// field.
 		if (badgeDetailWindow == null) {
@@ -201,7 +201,7 @@ public class YRRobotDetailWindow :  SelreriaGUI {
 		}
 	}
 	
-	public override  void OnShippingBadgeClicked() {
+	public virtual  void OnShippingBadgeClicked() {
 		// Same flow as the unify badge, using the shipping badge data and sBadgeRequirement.
 		if (badgeDetailWindow == null) {
 			DesignData data = DesignDataManager.GetInstance().GetData() as DesignData;
@@ -253,16 +253,16 @@ public class YRRobotDetailWindow :  SelreriaGUI {
 		}
 	}
 	
-	public override  void OnBadgeDetailWindowDisappeared() {
+	public virtual  void OnBadgeDetailWindowDisappeared() {
 		badgeDetailWindow = null;
 		SceneController.PopWindow();
 	}
 	
-	public override  void OnFacebookButtonClicked() {
+	public virtual  void OnFacebookButtonClicked() {
 		StartCoroutine(PostMessage(SNS.Facebook));
 	}
 	
-	public override  void OnTwitterButtonClicked() {
+	public virtual  void OnTwitterButtonClicked() {
 		StartCoroutine(PostMessage(SNS.Twitter));
 	}
 	
@@ -301,7 +301,7 @@ public class YRRobotDetailWindow :  SelreriaGUI {
 		}
 	}
 	
-	public override  void OnMessagePostWindowDisappeared() {
+	public virtual  void OnMessagePostWindowDisappeared() {
 		messagePostWindow = null;
 		SceneController.PopWindow();
 		// Resumes the blind animation only if the capture activated it.
@@ -310,7 +310,7 @@ public class YRRobotDetailWindow :  SelreriaGUI {
 		}
 	}
 	
-	public override  void AddCautionIconShipBadge() {
+	public virtual  void AddCautionIconShipBadge() {
 		if (sCautionIcon == null) {
 			sCautionIcon = InstantiateToParent(sBadge.transform.parent.gameObject, (GameObject)Load("CautionIcon"));
 			// Offsets the icon to the badge's upper right, 25 right and 28 up in local units.
@@ -318,20 +318,20 @@ public class YRRobotDetailWindow :  SelreriaGUI {
 		}
 	}
 	
-	public override  void AddCautionIconUnifyBadge() {
+	public virtual  void AddCautionIconUnifyBadge() {
 		if (uCautionIcon == null) {
 			uCautionIcon = InstantiateToParent(uBadge.transform.parent.gameObject, (GameObject)Load("CautionIcon"));
 			uCautionIcon.transform.localPosition = uBadge.transform.localPosition + new Vector3(25, 28, 0);
 		}
 	}
 	
-	public override  void RemoveCautionIconShipBadge() {
+	public virtual  void RemoveCautionIconShipBadge() {
 		if (sCautionIcon != null) {
 			Destroy(sCautionIcon);
 		}
 	}
 	
-	public override  void RemoveCautionIconUnifyBadge() {
+	public virtual  void RemoveCautionIconUnifyBadge() {
 		if (uCautionIcon != null) {
 			Destroy(uCautionIcon);
 		}

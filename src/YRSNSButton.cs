@@ -16,7 +16,7 @@ public class YRSNSButton :  SelreriaGUI {
 	/// Normal posts text only, ScreenShot posts a capture of the game view, Resource posts a
 	/// texture loaded from imageResourcePath.
 	/// </summary>
-	public override  System.Collections.IEnumerator OnButtonClicked() {
+	public virtual  System.Collections.IEnumerator OnButtonClicked() {
 		// Ignores clicks while a post window is open; OnMessagePostWindowDisappeared clears the
 		// field.
 		if (messagePostWindow == null) {
@@ -56,7 +56,7 @@ public class YRSNSButton :  SelreriaGUI {
 		SceneController.PushWindow(messagePostWindow);
 	}
 	
-	public override  void OnMessagePostWindowDisappeared() {
+	public virtual  void OnMessagePostWindowDisappeared() {
 		messagePostWindow = null;
 		SceneController.PopWindow();
 	}

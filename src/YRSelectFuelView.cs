@@ -47,7 +47,7 @@ public class YRSelectFuelView :  SelreriaGUI {
 		animationDir = false;
 	}
 	
-	public override  void Cancel() {
+	public virtual  void Cancel() {
 		Hide();
 	}
 	
@@ -55,7 +55,7 @@ public class YRSelectFuelView :  SelreriaGUI {
 	/// Only the closing tween notifies the target and destroys the view; animationDir is true while
 	/// opening.
 	/// </summary>
-	public override  void OnAnimationEnd() {
+	public virtual  void OnAnimationEnd() {
 		if (animationDir) {
 			return;
 		}
@@ -65,7 +65,7 @@ public class YRSelectFuelView :  SelreriaGUI {
 		Destroy(gameObject);
 	}
 	
-	public override  void OnFuelSelected(GameObject sender) {
+	public virtual  void OnFuelSelected(GameObject sender) {
 		if (target != null) {
 			// The button's GameObject name must be the fuel number, as it is parsed to an int.
 			int selectedFuel = UnityScript.Lang.UnityBuiltins.parseInt(sender.name);
@@ -74,7 +74,7 @@ public class YRSelectFuelView :  SelreriaGUI {
 		Hide();
 	}
 	
-	public override  void FireWoodButtonUnlock() {
+	public virtual  void FireWoodButtonUnlock() {
 		UIButton btn = (UIButton)fuelButtons[0].GetComponentInChildren(typeof(UIButton));
 		btn.isEnabled = true;
 		SetButtonLabelColor(fuelButtons[0], Color.white);

@@ -62,7 +62,7 @@ public class YRSelectMaterialView :  SelreriaGUI {
 	/// <summary>
 	/// Only the closing tween notifies the target and destroys the view.
 	/// </summary>
-	public override  void OnAnimationEnd() {
+	public virtual  void OnAnimationEnd() {
 		if (animationDir) {
 			return;
 		}
@@ -72,7 +72,7 @@ public class YRSelectMaterialView :  SelreriaGUI {
 		Destroy(gameObject);
 	}
 	
-	public override  void OnMaterialSelected(GameObject sender) {
+	public virtual  void OnMaterialSelected(GameObject sender) {
 		if (target != null) {
 			// The material button's GameObject name must be the material number, as it is parsed
 			// to an int.
@@ -85,14 +85,14 @@ public class YRSelectMaterialView :  SelreriaGUI {
 	/// <summary>
 	/// Tells the target to clear the material and closes the view.
 	/// </summary>
-	public override  void RemoveMaterial() {
+	public virtual  void RemoveMaterial() {
 		if (target != null) {
 			target.SendMessage("OnMaterialRemoved", SendMessageOptions.DontRequireReceiver);
 		}
 		Hide();
 	}
 	
-	public override  void UnlockClayButton() {
+	public virtual  void UnlockClayButton() {
 		UIButton btn = (UIButton)materialButtons[0].GetComponent(typeof(UIButton));
 		btn.isEnabled = true;
 		SetButtonLabelColor(materialButtons[0], Color.white);
