@@ -6,15 +6,17 @@ using System.Linq;
 // Runs the built Player as a user does: the commands on standard input, the saves in PERSISTENT_DATA_PATH.
 internal static class Host
 {
-	// A save as the first play leaves it: tutorial done, 100 G, the machine idle, mission 0 open.
+	// A save as the first play leaves it: tutorial done, 100 G, the machine idle, mission 0 open. More saved
+	// values can be given as JSON members, e.g. ints "\"FactoryData_grade\":1", strings "\"X\":\"1\"".
 	const string AfterTutorial = "{\"int\":{\"UserData_money\":MONEY,\"MachineData_fuel\":-1,\"MachineData_material1\":-1,"
-		+ "\"MachineData_material2\":-1,\"MachineData_material3\":-1,\"MachineData_feverCount\":25,\"MissionData_current\":-1},"
-		+ "\"string\":{\"IsTutorialCompleted\":\"1\",\"MissionData_states\":\"2\"}}";
+		+ "\"MachineData_material2\":-1,\"MachineData_material3\":-1,\"MachineData_feverCount\":25,\"MissionData_current\":-1INTS},"
+		+ "\"string\":{\"IsTutorialCompleted\":\"1\",\"MissionData_states\":\"2\"STRINGS}}";
 
-	internal static string NewSave(int money = 100)
+	internal static string NewSave(int money = 100, string ints = "", string strings = "")
 	{
 		string dir = Directory.CreateTempSubdirectory("game-save").FullName;
-		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), AfterTutorial.Replace("MONEY", money.ToString()));
+		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), AfterTutorial.Replace("MONEY", money.ToString())
+			.Replace("INTS", ints == "" ? "" : "," + ints).Replace("STRINGS", strings == "" ? "" : "," + strings));
 		return dir;
 	}
 
