@@ -99,13 +99,21 @@ namespace UnityEngine {
 		}
 
 		// "Root/Child/Child": names from a live root object down; inactive objects too.
+		// A name may end in [n]: the n-th (from 0) object of that name at that level, as clones share one name.
 		public static GameObject Find(string path) {
-			string[] parts = path.Split('/', 2);
-			foreach (GameObject r in roots) {
-				if (r.name != parts[0]) continue;
-				if (parts.Length == 1) return r;
-				Transform t = r.transform.Find(parts[1]);
-				if (t is not null) return t.gameObject;
+			return Find(roots.ConvertAll(r => r.transform), path.Split('/'), 0);
+		}
+
+		static GameObject Find(List<Transform> level, string[] parts, int i) {
+			string name = parts[i];
+			int k = name.LastIndexOf('['), n;
+			if (k > 0 && name.EndsWith("]") && int.TryParse(name.Substring(k + 1, name.Length - k - 2), out n)) name = name.Substring(0, k);
+			else n = -1;
+			List<Transform> same = level.FindAll(t => t.name == name);
+			if (n >= 0) same = n < same.Count ? same.GetRange(n, 1) : new List<Transform>();
+			foreach (Transform t in same) {
+				GameObject g = i == parts.Length - 1 ? t.gameObject : Find(t.children, parts, i + 1);
+				if (g is not null) return g;
 			}
 			return null;
 		}
