@@ -54,9 +54,22 @@ static class Program {
 				g.SendMessage(a[a.Length - 1]);
 				break;
 			}
+			case "import": Import(a[1], new SpreadsheetWorkbook(string.Join(" ", a, 2, a.Length - 2))); break;
 			default: Console.WriteLine("? unknown command"); return;
 		}
 		Engine.Settle();
+	}
+
+	// The editor's spreadsheet import: the table's UpdateSpreadsheet logs the count it made.
+	static void Import(string table, SpreadsheetWorkbook book) {
+		if (table == "recipes") SelreriaManager.GetInstance().masterRecipeBook.UpdateSpreadsheet(book);
+		else if (table == "missions") MissionManager.GetInstance().UpdateSpreadsheet(book);
+		else if (table != "tutorial") Console.WriteLine("? unknown table " + table);
+		else {
+			UnityEngine.Object[] t = UnityEngine.Object.FindObjectsOfType(typeof(TutorialController));
+			if (t.Length == 0) Console.WriteLine("? no tutorial in this scene");
+			else ((TutorialController)t[0]).UpdateSpreadsheet(book);
+		}
 	}
 
 	// NGUI's click: only an active object whose collider, if any, is on takes it.
