@@ -85,16 +85,15 @@ public class Shipper : MonoBehaviour
 			MissionManager.GetInstance().Check(MissionType.ShipExt);
 		}
 		MissionManager.GetInstance().CheckUnlock();
-		badgeManager.CheckShippingBadge(recipe);
-		badgeManager.CheckUnifyBadge(masterRecipeBook);
 		// Removed from the handler before destruction so later robot lists never hold the
 		// destroyed object.
 		RobotHandler.Remove(robot);
 		UnityEngine.Object.Destroy(robot);
-		// The level is read again after IncreaseShippedQuantity; the report gets whatever value
-		// that level gives now.
 		reportManager.RobotShipped(recipe.GetValue(design.GetLevel(recipe.robotId)));
 		mainSceneController.OnRobotShipped(recipe);
+		// Badges come last, so the report and the fever money get the value this robot was sold at.
+		badgeManager.CheckShippingBadge(recipe);
+		badgeManager.CheckUnifyBadge(masterRecipeBook);
 		NGUITools.PlaySound(shippingSE);
 	}
 
