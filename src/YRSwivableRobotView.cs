@@ -78,7 +78,7 @@ public class YRSwivableRobotView : SelreriaGUI
     public virtual void AddRobot(Transform robot_)
     {
         // Removes the previous robot before the new one is parented and centred on the offset.
-        if(robot != null) Destroy(robot);
+        if(robot != null) Destroy(robot.gameObject);
         AddToParent(robotOffset.gameObject, robot_.gameObject);
         robot_.localPosition = Vector3.zero;
         robot = robot_;
