@@ -48,6 +48,20 @@ static class Program {
 			case "pause": paused = true; Engine.Pause(true); return;
 			case "resume": paused = false; Engine.Pause(false); break;
 			case "show": foreach (GameObject r in Engine.Roots) Show(r, r.name); return;
+			case "drag": {
+				// NGUI's press, drag (over ten frames) and release on the object; with no movement, a press and release.
+				GameObject g = Engine.Find(string.Join(" ", a, 1, a.Length - 3));
+				if (g == null) { Console.WriteLine("? no object"); return; }
+				var delta = new Vector2(F(a[a.Length - 2]), F(a[a.Length - 1]));
+				g.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+				if (delta.x != 0 || delta.y != 0)
+					for (int i = 0; i < 10; i++) {	// a finger moves over several frames
+						g.SendMessage("OnDrag", new Vector2(delta.x / 10, delta.y / 10), SendMessageOptions.DontRequireReceiver);
+						Engine.Frame();
+					}
+				g.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+				break;
+			}
 			case "send": {
 				GameObject g = Engine.Find(string.Join(" ", a, 1, a.Length - 2));
 				if (g == null) { Console.WriteLine("? no object"); return; }

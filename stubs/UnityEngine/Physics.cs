@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine: Physics (headless, plain).
-// Bodies slide on the floor: each step a non-kinematic Rigidbody moves by its velocity in x and z
-// (velocity.y is kept but moves nothing; there is no gravity) and turns by its angularVelocity. A solid
-// collider (enabled, not a trigger, no Rigidbody) pushes a body's colliders out along the axis of least
-// overlap and zeroes that velocity component. A trigger overlapping a collider, where one of the two
+// Bodies slide on the floor: each step a non-kinematic Rigidbody moves by its velocity in x and z and turns
+// by its angularVelocity; velocity.y moves nothing, except that a body with gravity above the solid collider
+// under it falls onto it. A solid collider (enabled, not a trigger, no Rigidbody) pushes a body's colliders
+// out along the axis of least overlap and zeroes that velocity component. A trigger overlapping a collider, where one of the two
 // moves with a Rigidbody, sends OnTriggerEnter/Stay/Exit(other) to both objects. A pair whose collider is
 // destroyed, disabled or deactivated is dropped without Exit, as Unity does. Raycasts hit every enabled
 // collider (triggers too) on the mask's layers, except one that holds the ray's origin.
@@ -51,6 +51,7 @@ namespace UnityEngine {
 			}
 
 			List<Box> all = Boxes();
+			foreach (var o in Object.FindObjectsOfType(typeof(Rigidbody))) Fall((Rigidbody)o, all, dt);
 			foreach (var a in all) {
 				Rigidbody rb = a.body;
 				if (rb == null || rb.isKinematic || a.c.isTrigger) continue;
@@ -91,6 +92,30 @@ namespace UnityEngine {
 				a.gameObject.SendMessage("OnTriggerExit", b, SendMessageOptions.DontRequireReceiver);
 				b.gameObject.SendMessage("OnTriggerExit", a, SendMessageOptions.DontRequireReceiver);
 			}
+		}
+
+		// A body with gravity that is above the top of the solid collider under it falls onto it (the game drops
+		// robots in from above); one resting on it stays, whatever pushes it down.
+		static void Fall(Rigidbody rb, List<Box> all, float dt) {
+			if (rb.isKinematic || !rb.useGravity) return;
+			float bottom = float.PositiveInfinity, top = float.NegativeInfinity;
+			foreach (var a in all)
+				if (a.body == rb && !a.c.isTrigger) bottom = Math.Min(bottom, a.center.y - a.half.y);
+			if (float.IsPositiveInfinity(bottom)) return;
+			foreach (var w in all) {
+				if (w.body != null || w.c.isTrigger || w.center.y + w.half.y > bottom + 0.01f) continue;
+				foreach (var a in all)
+					if (a.body == rb && Math.Abs(a.center.x - w.center.x) < a.half.x + w.half.x && Math.Abs(a.center.z - w.center.z) < a.half.z + w.half.z)
+						top = Math.Max(top, w.center.y + w.half.y);
+			}
+			if (float.IsNegativeInfinity(top)) return;
+			Vector3 v = rb.velocity;
+			v.y = bottom > top + 0.001f ? v.y - 9.81f * dt : 0;
+			float dy = Math.Max(v.y * dt, Math.Min(0, top - bottom));
+			if (dy == top - bottom) v.y = 0;
+			rb.transform.position += new Vector3(0, dy, 0);
+			foreach (var a in all) if (a.body == rb) a.center.y += dy;
+			rb.velocity = v;
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask) {
