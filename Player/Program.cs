@@ -102,7 +102,7 @@ static class Program {
 		var label = g.GetComponent(typeof(UILabel)) as UILabel;
 		if (label != null) parts.Add("\"" + label.text + "\"");
 		var sprite = g.GetComponent(typeof(UISprite)) as UISprite;
-		if (sprite != null && sprite.spriteName != "") parts.Add("sprite=" + sprite.spriteName);
+		if (sprite != null && sprite.enabled && sprite.spriteName != "") parts.Add("sprite=" + sprite.spriteName);
 		var button = g.GetComponent(typeof(UIButton)) as UIButton;
 		if (button != null) parts.Add(button.isEnabled ? "[on]" : "[off]");
 		var anim = g.GetComponent(typeof(Animation)) as Animation;
