@@ -5,7 +5,6 @@
 // world units (so 5 gives 1136 px = 10 units on a full 640 x 1136 screen).
 namespace UnityEngine {
 	public class Camera : Behaviour {
-		public bool orthographic;
 		public float orthographicSize = 5;
 		public Rect rect = new Rect(0, 0, 1, 1);
 

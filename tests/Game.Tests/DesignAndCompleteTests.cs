@@ -11,12 +11,6 @@ public class DesignAndCompleteTests
 	static readonly string All = new string('1', 30);
 	static readonly string[] ToDesign = { "tap UI/StartButton", "tap UI/MenuButton", "tap UI/Left/YRMenuView(Clone)/Panel/Design" };
 
-	static string Between(string output, string from, string to)
-	{
-		int start = output.IndexOf(from);
-		return output.Substring(start, output.IndexOf(to, start) - start);
-	}
-
 	[Fact]
 	public void TheCatalogueListsOwnedAndUnknownDesignsAndOpensADetailWindow()
 	{
@@ -26,7 +20,7 @@ public class DesignAndCompleteTests
 		string output = Host.Run(save, ToDesign.Concat(new[] { "show", "tap " + Panel + "/2", "tap " + Panel + "/0", "show",
 			"tap " + Window + "/Badges/SBadge", "show", "key escape", "tap " + Window + "/Badges/UBadge", "show",
 			"send " + Window + "/RobotView OnPress", "show" }).ToArray());
-		string index = Between(output, "> show", "> tap");
+		string index = Host.Between(output, "> show", "> tap");
 		Assert.Equal(28, Regex.Matches(index, "/Name: \"Unknown\"").Count);
 		Assert.Contains(Panel + "/0/Name: \"ネンドン\"", index);
 		Assert.Contains(Panel + "/0/SBadge: sprite=icon_BadgeS", index);
@@ -34,17 +28,17 @@ public class DesignAndCompleteTests
 		Assert.Contains(Panel + "/1/NewIcon(Clone)", index);
 		Assert.Contains(Panel + "/5/Type: \"Type.30\"", index);
 		Assert.Contains("? not tappable " + Panel + "/2", output);
-		string detail = Between(output, "> tap " + Panel + "/0", "> tap " + Window);
+		string detail = Host.Between(output, "> tap " + Panel + "/0", "> tap " + Window);
 		Assert.Contains(Window + "/Value: \"15\"", detail);	// level 1: one badge
 		Assert.Contains(Window + "/Shipping: \"12\"", detail);
 		Assert.Contains(Window + "/Badges/SBadge/Icon: sprite=icon_BadgeS_true", detail);
 		Assert.Contains(Window + "/Badges/UBadge/Icon: sprite=icon_BadgeU_false", detail);
 		Assert.Contains(Window + "/Badges/CautionIcon(Clone)", detail);
-		string attained = Between(output, "> tap " + Window + "/Badges/SBadge", "> key");
+		string attained = Host.Between(output, "> tap " + Window + "/Badges/SBadge", "> key");
 		Assert.Contains("save DesignData", attained);
 		Assert.Contains("YRBadgeAttainmentWindow(Clone)/Contents/Message: \"ネンドンを10体出荷した！\"", attained);
 		Assert.DoesNotContain("CautionIcon", attained);
-		Assert.Contains("YRBadgeDetailWindow(Clone)/Contents/Message: \"ネンドンを工場に3体ならべる\"", Between(output, "> tap " + Window + "/Badges/UBadge", "> send"));
+		Assert.Contains("YRBadgeDetailWindow(Clone)/Contents/Message: \"ネンドンを工場に3体ならべる\"", Host.Between(output, "> tap " + Window + "/Badges/UBadge", "> send"));
 		Assert.Contains(Window + "/RobotView/Container/Offset/Robot01(Clone): clip=action", Host.After(output, "> show"));
 		Assert.DoesNotContain("Error", output);
 	}

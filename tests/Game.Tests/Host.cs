@@ -40,6 +40,13 @@ internal static class Host
 		return output.Substring(output.LastIndexOf(marker, StringComparison.Ordinal));
 	}
 
+	// The output from the first line that starts with from, up to the next line that starts with to.
+	internal static string Between(string output, string from, string to)
+	{
+		int start = output.IndexOf(from, StringComparison.Ordinal);
+		return output.Substring(start, output.IndexOf(to, start, StringComparison.Ordinal) - start);
+	}
+
 	// Title's start button, then the machine set up with firewood and clay (fuel 0, material 0).
 	internal static readonly string[] StartMachine = {
 		"tap UI/StartButton", "tap Machine1(Clone)",

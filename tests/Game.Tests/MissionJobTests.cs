@@ -5,12 +5,6 @@ using Xunit;
 // The mission jobs, run through Player: the Mission screen, the mission state panel in Main, a mission from start to reward.
 public class MissionJobTests
 {
-	static string Between(string output, string from, string to)
-	{
-		int start = output.IndexOf(from);
-		return output.Substring(start, output.IndexOf(to, start) - start);
-	}
-
 	[Fact]
 	public void AShipMissionStartedInTheMissionScreenCompletesInMainAndPaysItsRewardOnce()
 	{
@@ -20,12 +14,12 @@ public class MissionJobTests
 			"show", "tap List/Grid/200", "tap UI/YRMissionDetailWindow(Clone)/OK", "key escape" })
 			.Concat(Host.StartMachine.Skip(1)).Concat(new[] {
 			"wait 7", "tap UI/ShippingButton", "tilt -1 0", "wait 3", "show", "tap UI/MissionStatePanel/ShowDetail", "show", "wait 8", "show" }).ToArray());
-		string list = Between(output, "> show", "> tap List");
+		string list = Host.Between(output, "> show", "> tap List");
 		Assert.Equal(45, Regex.Matches(list, @"List/Grid/\d+/No").Count);
 		Assert.Contains("List/Grid/200/Title: \"はじめての出荷\"", list);
 		Assert.Contains("List/Grid/501/Lock: sprite=mission_lock", list);
 		Assert.Contains("Flurry Mission Start {mission_id=0}", output);
-		string main = Between(output, "> wait 3", "> tap UI/MissionStatePanel");
+		string main = Host.Between(output, "> wait 3", "> tap UI/MissionStatePanel");
 		Assert.Contains("Flurry Mission Complete {mission_id=0}", main);
 		Assert.Contains("UI/YRNotificationPanel(Clone)/Message: \"ミッション1を達成した！\"", main);
 		Assert.Contains("UI/MissionStatePanel/ShowDetail/Label: \"達成\"", main);

@@ -10,12 +10,6 @@ public class UpgradeJobTests
 		return new[] { "tap UI/StartButton", "tap UI/MenuButton", "tap UI/Left/YRMenuView(Clone)/Panel/" + name };
 	}
 
-	static string Between(string output, string from, string to)
-	{
-		int i = output.IndexOf(from);
-		return output.Substring(i, output.IndexOf(to, i) - i);
-	}
-
 	[Fact]
 	public void AMachineUpgradeTakesItsPriceAndIsShownInMain()
 	{
@@ -23,16 +17,16 @@ public class UpgradeJobTests
 		string[] open = OpenShop("MachineUpgrade");
 		string output = Host.Run(Host.NewSave(1000), open[0], open[1], open[2], "show", "tap " + item + "Buy", "show",
 			"wait 9", "wait 2", "show", "tap UI/YRUpdateResultWindow(Clone)/Close", "show");
-		string shop = Between(output, "> show", "> tap " + item);
+		string shop = Host.Between(output, "> show", "> tap " + item);
 		Assert.Contains(Shop + "YRMachineIndexPanel(Clone)/Item0/Buy/Label: \"使用中\"", shop);
 		Assert.Contains(item + "Value: \"300G\"", shop);
 		Assert.Contains(item + "Buy/Label: \"買う\"", shop);
 		Assert.Contains("Flurry Machine Upgrade {grade=1}", output);
-		string effect = Between(output, "> tap " + item, "> wait 9");
+		string effect = Host.Between(output, "> tap " + item, "> wait 9");
 		Assert.Contains("Effects/MachineUpgrade1: clip=cheer", effect);
 		Assert.DoesNotContain("Effects/FactoryUpgrade1", effect);
 		Assert.Contains("Machine1(Clone)", effect);
-		string main = Between(output, "> wait 2", "> tap UI/YRUpdateResultWindow");
+		string main = Host.Between(output, "> wait 2", "> tap UI/YRUpdateResultWindow");
 		Assert.Contains("UI/InfomationPanel/Money: \"700\"", main);
 		Assert.Contains("Machine2(Clone)", main);
 		Assert.Contains("UI/YRUpdateResultWindow(Clone)/Message: \"マシンがちいさなマシンになった！\"", main);
@@ -48,7 +42,7 @@ public class UpgradeJobTests
 		string[] open = OpenShop("FactoryUpgrade");
 		string output = Host.Run(Host.NewSave(6000), open[0], open[1], open[2], "tap UI/Carrusel/Pagers/1",
 			"tap " + Shop + "YRFactoryIndexPanel(Clone)[1]/Item/Buy", "show", "wait 9", "wait 2", "show");
-		string effect = Between(output, "> show", "> wait 9");
+		string effect = Host.Between(output, "> show", "> wait 9");
 		Assert.Contains("Effects/FactoryUpgrade1: clip=cheer", effect);
 		Assert.DoesNotContain("Effects/MachineUpgrade1", effect);
 		Assert.Contains("BGM Factory2", output);
