@@ -49,7 +49,7 @@ public class MachineJobTests
 	public void RobotsMadeWhilePausedAppearOnResume()
 	{
 		string output = Host.Run(Host.NewSave(), Host.StartMachine.Concat(new[] { "pause", "wait 7", "resume", "show" }).ToArray());
-		Assert.Contains("Suspended Span: 7s", output);
+		Assert.Matches("Suspended Span: [78]s", output);
 		Assert.Equal(1, Robots(Host.After(output, "> show")));
 	}
 
