@@ -132,12 +132,7 @@ namespace UnityEngine {
 
 		// An object of this file by path from one of its roots; for a Component type, that object's component.
 		object Ref(string path, Type t) {
-			string[] parts = path.Split('/', 2);
-			GameObject g = roots.Find(r => r.name == parts[0]);
-			if (g is not null && parts.Length > 1) {
-				Transform c = g.transform.Find(parts[1]);
-				g = c is null ? null : c.gameObject;
-			}
+			GameObject g = Engine.Find(roots, path);
 			if (g is null) throw new InvalidDataException("No object #" + path);
 			return typeof(Component).IsAssignableFrom(t) ? g.GetComponent(t) : g;
 		}

@@ -100,8 +100,11 @@ namespace UnityEngine {
 
 		// "Root/Child/Child": names from a live root object down; inactive objects too.
 		// A name may end in [n]: the n-th (from 0) object of that name at that level, as clones share one name.
-		public static GameObject Find(string path) {
-			return Find(roots.ConvertAll(r => r.transform), path.Split('/'), 0);
+		public static GameObject Find(string path) { return Find(roots, path); }
+
+		// The same from other roots: the scene reader resolves "#Root/Child" in its file with it.
+		internal static GameObject Find(List<GameObject> from, string path) {
+			return Find(from.ConvertAll(r => r.transform), path.Split('/'), 0);
 		}
 
 		static GameObject Find(List<Transform> level, string[] parts, int i) {
