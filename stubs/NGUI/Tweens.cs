@@ -111,11 +111,6 @@ public class TweenTransform : UITweener {
 		if (from == null || to == null) return;
 		transform.position = Vector3.Lerp(from.position, to.position, factor);
 		transform.localScale = Vector3.Lerp(from.localScale, to.localScale, factor);
-		Quaternion a = from.rotation, b = to.rotation;
-		float s = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w < 0f ? -1f : 1f;
-		float x = a.x + (s * b.x - a.x) * factor, y = a.y + (s * b.y - a.y) * factor;
-		float z = a.z + (s * b.z - a.z) * factor, w = a.w + (s * b.w - a.w) * factor;
-		float n = Mathf.Sqrt(x * x + y * y + z * z + w * w);
-		transform.rotation = new Quaternion(x / n, y / n, z / n, w / n);
+		transform.rotation = Quaternion.Slerp(from.rotation, to.rotation, factor);
 	}
 }
