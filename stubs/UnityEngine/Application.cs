@@ -2,10 +2,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
-using System.Text;
 using System.Text.Json;
+using StbImageWriteSharp;
 
 namespace UnityEngine {
 	public static class Application {
@@ -28,37 +27,12 @@ namespace UnityEngine {
 			Engine.QuitRequested = true;
 		}
 
-		// A blank (black) PNG of the screen's size; a relative name is under persistentDataPath.
+		// A blank (black) PNG of the screen's size, written by StbImageWriteSharp; a relative name is under persistentDataPath.
 		public static void CaptureScreenshot(string filename) {
 			string path = Path.Combine(persistentDataPath, filename);
 			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
-			File.WriteAllBytes(path, BlankPng(Screen.width, Screen.height));
-		}
-
-		static byte[] BlankPng(int w, int h) {
-			var z = new MemoryStream();
-			using (var zs = new ZLibStream(z, CompressionLevel.Optimal, true)) {
-				var row = new byte[w * 3 + 1];
-				for (int y = 0; y < h; y++) zs.Write(row, 0, row.Length);
-			}
-			var png = new MemoryStream();
-			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-			Chunk(png, "IHDR", BigEndian(w).Concat(BigEndian(h)).Concat(new byte[] { 8, 2, 0, 0, 0 }).ToArray());
-			Chunk(png, "IDAT", z.ToArray());
-			Chunk(png, "IEND", new byte[0]);
-			return png.ToArray();
-		}
-		static byte[] BigEndian(int v) { return new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v }; }
-		static void Chunk(Stream s, string type, byte[] data) {
-			byte[] td = Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
-			uint crc = 0xFFFFFFFF;
-			foreach (byte b in td) {
-				crc ^= b;
-				for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-			}
-			s.Write(BigEndian(data.Length));
-			s.Write(td);
-			s.Write(BigEndian((int)~crc));
+			using (FileStream file = File.Create(path))
+				new ImageWriter().WritePng(new byte[Screen.width * Screen.height * 3], Screen.width, Screen.height, ColorComponents.RedGreenBlue, file);
 		}
 	}
 
