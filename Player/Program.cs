@@ -27,7 +27,7 @@ static class Program {
 
 	static void Run(string[] a) {
 		switch (a[0]) {
-			case "tap": Tap(string.Join(" ", a, 1, a.Length - 1)); break;
+			case "tap": Tap(Path(a, 0)); break;
 			case "wait":
 				// While paused no frame runs and the clock goes on, as on a phone in the background.
 				if (paused) Thread.Sleep((int)(F(a[1]) * 1000)); else Engine.Run(F(a[1]));
@@ -50,8 +50,8 @@ static class Program {
 			case "show": foreach (GameObject r in Engine.Roots) Show(r, r.name); return;
 			case "drag": {
 				// NGUI's press, drag (over ten frames) and release on the object; with no movement, a press and release.
-				GameObject g = Engine.Find(string.Join(" ", a, 1, a.Length - 3));
-				if (g == null) { Console.WriteLine("? no object"); return; }
+				GameObject g = Find(Path(a, 2));
+				if (g == null) return;
 				var delta = new Vector2(F(a[a.Length - 2]), F(a[a.Length - 1]));
 				g.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 				if (delta.x != 0 || delta.y != 0)
@@ -63,8 +63,8 @@ static class Program {
 				break;
 			}
 			case "send": {
-				GameObject g = Engine.Find(string.Join(" ", a, 1, a.Length - 2));
-				if (g == null) { Console.WriteLine("? no object"); return; }
+				GameObject g = Find(Path(a, 1));
+				if (g == null) return;
 				g.SendMessage(a[a.Length - 1]);
 				break;
 			}
@@ -86,10 +86,19 @@ static class Program {
 		}
 	}
 
+	// The command's words after the first, but the last `tail` ones: a path may hold spaces.
+	static string Path(string[] a, int tail) { return string.Join(" ", a, 1, a.Length - 1 - tail); }
+
+	static GameObject Find(string path) {
+		GameObject g = Engine.Find(path);
+		if (g == null) Console.WriteLine("? no object " + path);
+		return g;
+	}
+
 	// NGUI's click: only an active object whose collider, if any, is on takes it.
 	static void Tap(string path) {
-		GameObject g = Engine.Find(path);
-		if (g == null) { Console.WriteLine("? no object " + path); return; }
+		GameObject g = Find(path);
+		if (g == null) return;
 		Collider c = g.collider;
 		if (!g.activeInHierarchy || (c != null && !c.enabled)) { Console.WriteLine("? not tappable " + path); return; }
 		g.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);

@@ -1,14 +1,12 @@
 // Stand-in for the web view plugin: WebViewObject reads the page and keeps what it would show.
 using System;
 using System.IO;
-using System.Text.RegularExpressions;
 using UnityEngine;
 
 public class WebViewObject : MonoBehaviour
 {
-	// State the host shows: the URL asked for, the page's title and text, margins, visibility.
+	// State the host shows: the URL asked for, the page's text, margins, visibility.
 	public string url { get; private set; }
-	public string title { get; private set; }
 	public string page { get; private set; }
 	public int[] margins { get; private set; }	// left, top, right, bottom
 	public bool visible { get; private set; }
@@ -31,13 +29,11 @@ public class WebViewObject : MonoBehaviour
 		if (path.StartsWith("file:///android_asset")) path = Engine.AssetsRoot + "/StreamingAssets" + path.Substring("file:///android_asset".Length);
 		else if (path.StartsWith("file://")) path = path.Substring("file://".Length);
 		if (!File.Exists(path)) {
-			page = title = null;
+			page = null;
 			Debug.LogError("WebView: no page at " + path);
 			return;
 		}
 		page = File.ReadAllText(path);
-		Match m = Regex.Match(page, "<title>(.*?)</title>", RegexOptions.Singleline | RegexOptions.IgnoreCase);
-		title = m.Success ? m.Groups[1].Value.Trim() : null;
 	}
 
 	public void SetVisibility(bool visibility)
