@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 // Runs the built Player as a user does: the commands on standard input, the saves in PERSISTENT_DATA_PATH.
 internal static class Host
@@ -45,6 +46,18 @@ internal static class Host
 	{
 		int start = output.IndexOf(from, StringComparison.Ordinal);
 		return output.Substring(start, output.IndexOf(to, start, StringComparison.Ordinal) - start);
+	}
+
+	// The number a label shows, e.g. Number(output, "UI/InfomationPanel/Money") for its first "UI/InfomationPanel/Money: \"50\"".
+	internal static int Number(string output, string path)
+	{
+		return int.Parse(Regex.Match(output, Regex.Escape(path) + ": \"(\\d+)\"").Groups[1].Value);
+	}
+
+	// The save file as Player left it.
+	internal static string Saved(string save)
+	{
+		return File.ReadAllText(Path.Combine(save, "PlayerPrefs.json"));
 	}
 
 	// Title's start button, then the machine set up with firewood and clay (fuel 0, material 0).

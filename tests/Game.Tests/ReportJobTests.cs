@@ -6,11 +6,6 @@ using Xunit;
 // The weekly report screen, run through Player: a week with shipments on two days, graphed, dated and summed.
 public class ReportJobTests
 {
-	static int Number(string output, string path)
-	{
-		return int.Parse(Regex.Match(output, Regex.Escape(path) + ": \"(\\d+)\"").Groups[1].Value);
-	}
-
 	[Fact]
 	public void TheReportShowsTodayAndAnEarlierDayInTheWeekAndNejikoAnswersTaps()
 	{
@@ -20,12 +15,12 @@ public class ReportJobTests
 		string[] shows = Host.Run(save, Host.StartMachine.Concat(new[] { "wait 20", "show", "tap UI/ShippingButton", "tilt -1 0",
 			"wait 10", "show", "tap UI/MenuButton", "tap UI/Left/YRMenuView(Clone)/Panel/Report", "show", "tap Nejiko", "show" })
 			.Concat(Enumerable.Repeat("tap Nejiko", 99)).Append("show").ToArray()).Split("> show");
-		int money = Number(shows[^4], "UI/InfomationPanel/Money") - Number(shows[^5], "UI/InfomationPanel/Money");
-		int ships = Number(shows[^4], "UI/InfomationPanel/Total");
+		int money = Host.Number(shows[^4], "UI/InfomationPanel/Money") - Host.Number(shows[^5], "UI/InfomationPanel/Money");
+		int ships = Host.Number(shows[^4], "UI/InfomationPanel/Total");
 		Assert.InRange(ships, 1, 10);
 		string report = shows[^3];
-		Assert.Equal(money, Number(report, "UI/Graph/MoneyLabel"));
-		Assert.Equal(ships, Number(report, "UI/Graph/ShipLabel"));
+		Assert.Equal(money, Host.Number(report, "UI/Graph/MoneyLabel"));
+		Assert.Equal(ships, Host.Number(report, "UI/Graph/ShipLabel"));
 		// The scales come from the earlier day's values: 600 rounds to 650, 40 x 1.5 to 65.
 		Assert.Contains("UI/Graph/MoneyScale: \"650\"", report);
 		Assert.Contains("UI/Graph/ShipScale: \"65\"", report);

@@ -1,15 +1,9 @@
 using System;
-using System.IO;
 using Xunit;
 
 // The shipping jobs, run through Player: ship robots through the gate, badges, the daily report, dragging a robot.
 public class ShippingJobTests
 {
-	internal static string Saved(string save)
-	{
-		return File.ReadAllText(Path.Combine(save, "PlayerPrefs.json"));
-	}
-
 	[Fact]
 	public void TiltedRobotsLeaveThroughTheOpenGateAndArePaid()
 	{
@@ -29,7 +23,7 @@ public class ShippingJobTests
 		string empty = Host.After(output, "> tap UI/ShippingButton");
 		Assert.DoesNotContain("enter shipping mode", empty);
 		Assert.Contains("UI/ShippingButton/Label: \"出荷\"", empty);
-		string saved = Saved(save);
+		string saved = Host.Saved(save);
 		Assert.Contains("\"DesignData_shippedQuantites\":\"2,2,0,", saved);
 		Assert.Contains("\"UserData_reportMoney\":\"50,0,", saved);
 		Assert.Contains("\"UserData_reportShip\":\"4,0,", saved);
@@ -46,7 +40,7 @@ public class ShippingJobTests
 		Assert.Contains("UI/YRReceipt(Clone)/Body/Label: \"ネンドン 15G\"", receipts);
 		Assert.Contains("UI/YRReceipt(Clone)/Body/Label: \"ネンドン 20G\"", receipts);
 		Assert.Contains("UI/InfomationPanel/Money: \"155\"", Host.After(output, "> show"));
-		string saved = Saved(save);
+		string saved = Host.Saved(save);
 		Assert.Contains("\"DesignData_shippingBadge\":\"1000", saved);
 		Assert.Contains("\"DesignData_unifyBadge\":\"1000", saved);
 		Assert.Contains("\"UserData_reportMoney\":\"55,0,", saved);
@@ -65,7 +59,7 @@ public class ShippingJobTests
 		string closed = Host.After(output, "> show");
 		Assert.DoesNotContain("YRReportWindow", closed);
 		Assert.Contains("UI/MenuButton: [on]", closed);
-		string saved = Saved(save);
+		string saved = Host.Saved(save);
 		Assert.Contains("\"UserData_reportShip\":\"0,4,1,0,0,0,0\"", saved);
 		Assert.Contains("\"UserData_today\":\"" + DateTime.Today.ToString() + "\"", saved);
 	}

@@ -45,7 +45,7 @@ public class TutorialJobTests
 		Assert.DoesNotContain("save UserData", before);
 		Assert.Contains("Machine1(Clone): clip=make", shows[7]);
 		Assert.DoesNotContain("Tutorial/", shows[7]);
-		string saved = ShippingJobTests.Saved(save);
+		string saved = Host.Saved(save);
 		Assert.Contains("\"IsTutorialCompleted\":\"1\"", saved);
 		Assert.Contains("\"UserData_money\":60", saved);
 
