@@ -3,7 +3,8 @@ using System.Collections;
 
 /// <summary>
 /// Plays the BGM and the sound effects by name; clips are loaded from Resources/Sound. One instance
-/// lives across scenes. The mute settings are kept in PlayerPrefs; muted sound does not play.
+/// lives across scenes. The mute settings are kept in PlayerPrefs; muted sound does not play, and a muted SE
+/// also silences NGUITools.PlaySound.
 /// </summary>
 public class AudioManager : MonoBehaviour
 {
@@ -40,6 +41,7 @@ public class AudioManager : MonoBehaviour
 			bgm.loop = true;
 			bgm.mute = IsMute();
 			se = gameObject.AddComponent(typeof(AudioSource)) as AudioSource;
+			NGUITools.soundVolume = IsMuteSE() ? 0 : 1;
 		} else {
 			Destroy(gameObject);
 		}
@@ -103,6 +105,7 @@ public class AudioManager : MonoBehaviour
 	{
 		PlayerPrefsX.SetBool(MUTE_SE_KEY, mute);
 		PlayerPrefs.Save();
+		NGUITools.soundVolume = mute ? 0 : 1;
 	}
 
 	public virtual bool IsMuteSE()

@@ -1,13 +1,10 @@
-// Stand-in for the NGUI toolkit: buttons (hover state, isEnabled, click messages, button tweens).
+// Stand-in for the NGUI toolkit: buttons (OnHover, isEnabled, click messages, button tweens).
 using System;
 using UnityEngine;
 
-// Answers "OnHover"; a label that is sent OnHover carries one.
+// Answers "OnHover" (nothing is drawn, so a hover changes nothing); a label that is sent OnHover carries one.
 public class UIButtonColor : MonoBehaviour {
-	[NonSerialized] public bool isHovered;
-
 	public void OnHover(bool isOver) {
-		isHovered = isOver;
 	}
 }
 

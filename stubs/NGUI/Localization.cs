@@ -1,4 +1,4 @@
-// Stand-in for the NGUI toolkit: Localization (key = value text files) and NGUITools.PlaySound.
+// Stand-in for the NGUI toolkit: Localization (key = value text files) and NGUITools.PlaySound with its soundVolume.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -44,8 +44,11 @@ public class Localization : MonoBehaviour {
 }
 
 public static class NGUITools {
-	// No audio headless: logs the clip.
+	// The sound effect volume for every PlaySound; 0 silences them.
+	public static float soundVolume = 1f;
+
+	// No audio headless: logs the clip, unless its volume is 0.
 	public static void PlaySound(AudioClip clip, float volume = 1f) {
-		if (clip != null) Debug.Log("PlaySound " + clip.name);
+		if (clip != null && volume * soundVolume != 0f) Debug.Log("PlaySound " + clip.name);
 	}
 }

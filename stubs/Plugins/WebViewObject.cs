@@ -5,10 +5,9 @@ using UnityEngine;
 
 public class WebViewObject : MonoBehaviour
 {
-	// State the host shows: the URL asked for, the page's text, margins, visibility.
+	// State the host shows: the URL asked for, the page's text, visibility.
 	public string url { get; private set; }
 	public string page { get; private set; }
-	public int[] margins { get; private set; }	// left, top, right, bottom
 	public bool visible { get; private set; }
 
 	// The page never calls back here, so the callback is not kept.
@@ -16,9 +15,9 @@ public class WebViewObject : MonoBehaviour
 	{
 	}
 
+	// Nothing is drawn, so the margins are not kept.
 	public void SetMargins(int left, int top, int right, int bottom)
 	{
-		margins = new int[] { left, top, right, bottom };
 	}
 
 	public void LoadURL(string url)

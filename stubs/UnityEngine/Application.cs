@@ -85,26 +85,23 @@ namespace UnityEngine {
 		public static float timeScale { get; set; } = 1f;
 	}
 
-	// Set by the host: PressKey, SetAxis, SetAcceleration.
+	// Set by the host: PressKey, SetAcceleration. No axis is set, so GetAxis answers 0.
 	public static class Input {
 		static readonly Dictionary<KeyCode, int> downFrame = new Dictionary<KeyCode, int>();
-		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static Vector3 tilt;
 
 		public static bool GetKeyDown(KeyCode key) { return downFrame.TryGetValue(key, out int f) && f == Engine.frameCount; }
 		public static bool GetKeyUp(KeyCode key) { return downFrame.TryGetValue(key, out int f) && f + 1 == Engine.frameCount; }
-		public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
+		public static float GetAxis(string axisName) { return 0f; }
 		public static Vector3 acceleration { get { return tilt; } }
 
 		// Down in the next frame, up in the frame after.
 		public static void PressKey(KeyCode key) { downFrame[key] = Engine.frameCount + 1; }
-		public static void SetAxis(string name, float value) { axes[name] = value; }
 		public static void SetAcceleration(Vector3 value) { tilt = value; }
 
 		internal static bool Pending { get { return downFrame.Values.Any(f => f + 1 > Engine.frameCount); } }
 		internal static void Reset() {
 			downFrame.Clear();
-			axes.Clear();
 			tilt = Vector3.zero;
 		}
 	}

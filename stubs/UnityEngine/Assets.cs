@@ -6,7 +6,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using System.Text.Json;
 
 namespace UnityEngine {
@@ -174,20 +173,15 @@ namespace UnityEngine {
 	// Reads file:// URLs from disk at once, so it is done when made.
 	public class WWW {
 		readonly byte[] data = new byte[0];
-		readonly string err;
 
 		public WWW(string url) {
-			if (!url.StartsWith("file://")) err = "Unsupported URL " + url;
-			else {
+			if (url.StartsWith("file://")) {
 				string path = Uri.UnescapeDataString(url.Substring(7));
-				if (File.Exists(path)) data = File.ReadAllBytes(path); else err = "Couldn't open file " + path;
+				if (File.Exists(path)) data = File.ReadAllBytes(path);
 			}
 		}
 
 		public bool isDone { get { return true; } }
-		public string error { get { return err; } }
-		public byte[] bytes { get { return data; } }
-		public string text { get { return Encoding.UTF8.GetString(data); } }
 
 		// A blank texture, of the image's size when the file is a PNG.
 		public Texture2D texture {

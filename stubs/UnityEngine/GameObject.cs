@@ -27,7 +27,6 @@ namespace UnityEngine {
 			c.go = this;
 		}
 
-		public bool activeSelf { get { return self; } }
 		public bool activeInHierarchy { get { return live && ActiveChain; } }
 		// The old property: reads activeInHierarchy, sets activeSelf.
 		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }

@@ -34,6 +34,8 @@ public class MachineJobTests
 		string stopped = Host.After(output, "> show");
 		Assert.Equal(10, Robots(stopped));
 		Assert.Contains("Machine1(Clone): clip=idle", stopped);
+		// The setting window, the machine's start, its make animation and a robot made each play their sound.
+		foreach (string sound in new[] { "Popup", "Boot", "Kankan", "Spawn" }) Assert.Contains("PlaySound Sound/" + sound, output);
 	}
 
 	[Fact]

@@ -19,6 +19,7 @@ public class MissionJobTests
 		Assert.Contains("List/Grid/200/Title: \"はじめての出荷\"", list);
 		Assert.Contains("List/Grid/501/Lock: sprite=mission_lock", list);
 		Assert.Contains("Flurry Mission Start {mission_id=0}", output);
+		Assert.Contains("PlaySound Sound/Challenge", Host.Between(output, "> tap UI/YRMissionDetailWindow(Clone)/OK", "> key escape"));
 		string main = Host.Between(output, "> wait 3", "> tap UI/MissionStatePanel");
 		Assert.Contains("Flurry Mission Complete {mission_id=0}", main);
 		Assert.Contains("UI/YRNotificationPanel(Clone)/Message: \"ミッション1を達成した！\"", main);
@@ -26,6 +27,7 @@ public class MissionJobTests
 		string reward = Host.After(output, "> tap UI/MissionStatePanel");
 		Assert.Contains("UI/YRMissionCompleteWindow(Clone)/Title: \"はじめての出荷\"", reward);
 		Assert.Contains("UI/YRReceipt(Clone)/Body/Label: \"ミッション報酬 100G\"", reward);
+		Assert.Contains("PlaySound Sound/Register", reward);
 		Assert.Contains("UI/InfomationPanel/Money: \"160\"", Host.After(reward, "> show"));
 		Assert.Contains("List/Grid/100/State: \"達成\"", Host.After(reward, "> show"));
 

@@ -16,6 +16,7 @@ public class NavigationJobTests
 		Assert.Contains(Menu + "Mission/CautionIcon(Clone): sprite=icon_caution", menu);
 		Assert.DoesNotContain(Menu + "Main/CautionIcon", menu);
 		Assert.Contains("UI/MenuButton/Label: \"とじる\"", menu);
+		Assert.Contains("PlaySound Sound/NejikoTap", Host.Between(output, "> tap Nejiko", "> show"));
 		Assert.Contains("WebView load file:///android_asset/Help/index.html", output);
 		Assert.DoesNotContain("WebView: no page", output);
 		string help = Host.After(output, "> show");

@@ -7,11 +7,12 @@ public class SettingsAndSharingJobTests
 	static readonly string[] ToSetting = { "tap UI/StartButton", "tap UI/MenuButton", "tap UI/Left/YRMenuView(Clone)/Panel/Setting" };
 
 	[Fact]
-	public void TwitterLogsInAndOutAndTheMutedBgmStaysMutedAfterARestart()
+	public void TwitterLogsInAndOutAndTheMutedBgmAndSeStayMutedAfterARestart()
 	{
 		string save = Host.NewSave();
 		string output = Host.Run(save, ToSetting[0], ToSetting[1], ToSetting[2], "show", "tap UI/Twitter", "show",
-			"tap UI/Twitter", "show", "tap YRAlertDialog(Clone)/OK", "show", "tap UI/BGM");
+			"tap UI/Twitter", "show", "tap YRAlertDialog(Clone)/OK", "show", "tap UI/BGM", "tap UI/SE",
+			"tap UI/MenuButton", "tap UI/Left/YRMenuView(Clone)/Panel/Main", "tap Machine1(Clone)", "show");
 		string[] shows = output.Split("> show");
 		Assert.Contains("UI/Twitter/Check: sprite=Button_chkOFF", shows[1]);
 		Assert.Contains("UI/BGM/Check: sprite=Button_chkON", shows[1]);
@@ -20,11 +21,16 @@ public class SettingsAndSharingJobTests
 		Assert.Contains("YRAlertDialog(Clone)/Message: \"つぶやき用のアカウントからログアウトしますか？\"", shows[3]);
 		Assert.Contains("UI/Twitter/Check: sprite=Button_chkOFF", shows[4]);
 		Assert.DoesNotContain("YRAlertDialog", shows[4]);
+		// With SE off, opening the setting window in Main plays no sound.
+		Assert.Contains("UI/YRSettingWindow(Clone)", shows[5]);
+		Assert.DoesNotContain("PlaySound", Host.After(output, "> tap UI/SE"));
 
-		string again = Host.Run(save, ToSetting[0], ToSetting[1], ToSetting[2], "show");
+		// Nejiko's tap opens the menu silently, as the saved SE setting is read at the start.
+		string again = Host.Run(save, ToSetting[0], "tap Nejiko", ToSetting[2], "show");
 		Assert.DoesNotContain("BGM Factory1", again);
+		Assert.DoesNotContain("PlaySound", again);
 		Assert.Contains("UI/BGM/Check: sprite=Button_chkOFF", Host.After(again, "> show"));
-		Assert.Contains("UI/SE/Check: sprite=Button_chkON", Host.After(again, "> show"));
+		Assert.Contains("UI/SE/Check: sprite=Button_chkOFF", Host.After(again, "> show"));
 	}
 
 	[Fact]

@@ -43,6 +43,8 @@ public class TutorialJobTests
 		Assert.Contains("Flurry Mission Start {mission_id=0}", before);
 		Assert.Contains("save ignored", before);
 		Assert.DoesNotContain("save UserData", before);
+		// Tutorial_Main plays Main's sounds: a robot made, the gate, a shipment.
+		foreach (string sound in new[] { "Spawn", "Gate", "Shipping" }) Assert.Contains("PlaySound Sound/" + sound, before);
 		Assert.Contains("Machine1(Clone): clip=make", shows[7]);
 		Assert.DoesNotContain("Tutorial/", shows[7]);
 		string saved = Host.Saved(save);
