@@ -10,8 +10,9 @@ public class ShippingJobTests
 		string save = Host.NewSave(strings: "\"FactoryData_robots\":\"2,2\"");
 		string output = Host.Run(save, "tap UI/StartButton", "tap Factory1(Clone)/Gate", "show", "tilt -1 0", "wait 1", "show",
 			"wait 6", "show", "tap UI/ShippingButton", "show");
-		Assert.Contains("UI/ShippingButton/Label: \"とじる\"", output.Substring(0, output.IndexOf("> tilt")));
-		Assert.Contains("PlaySound Sound/Gate", output.Substring(0, output.IndexOf("> tilt")));
+		string opened = output.Substring(0, output.IndexOf("> tilt"));
+		Assert.Contains("UI/ShippingButton/Label: \"とじる\"", opened);
+		Assert.Contains("PlaySound Sound/Gate", opened);
 		string shipping = output.Substring(output.IndexOf("> wait 1"));
 		Assert.Contains("PlaySound Sound/Shipping", shipping);
 		Assert.Contains("exit shipping mode", shipping);
