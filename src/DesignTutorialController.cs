@@ -12,15 +12,15 @@ public class DesignTutorialController : TutorialController
 	public DesignSceneController designSceneController;
 
 	/// <summary>
-	/// The tutorial name is set after base.Start has already run the first event, so
-	/// IsTutorial(name) fails during that first event.
+	/// The tutorial name is set before base.Start runs the first event, so IsTutorial(name) holds
+	/// during that event.
 	/// </summary>
 	public override void Start()
 	{
 		DesignTutorialController designTutorialController = this;
+		tutorial = "DesignTutorial";
 		base.Start();
 		StartCoroutine_Auto(designTutorialController.Init());
-		tutorial = "DesignTutorial";
 	}
 
 	/// <summary>

@@ -312,8 +312,8 @@ public class MachineController : MonoBehaviour {
 		//作りかけのロボット作成処理
 		int machineInterval = ym.machineFuels [machine.fuel].speed / GetCreationRate ();
 		// The first robot uses the leftover creationInterval and later ones use the full interval.
-		// The loop also stops when the factory reaches maxRobot or fuel runs out.
-		while (passingTime > machine.creationInterval && machine.remainingFuel > 0 && factory.RobotCount () < ym.factoryInfos [factory.grade].maxRobot) {
+		// The loop also stops when the factory reaches maxRobot or the fuel left is short of the interval.
+		while (passingTime > machine.creationInterval && machine.remainingFuel >= machine.creationInterval && factory.RobotCount () < ym.factoryInfos [factory.grade].maxRobot) {
 			Recipe recipe = localRecipeBook.NextRobotRecipe ();
 			robots.Push (recipe);
 			factory.AddRobot (recipe.robotId);

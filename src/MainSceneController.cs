@@ -1145,10 +1145,11 @@ public class MainSceneController : SceneController
     {
         updateResultWindow = null;
         SceneController.PopWindow();
-        // New events wait until the upgrade window closes, which Start relies on.
-        CheckNewEvent();
         Unlock();
         ShowButton(false);
+        // New events wait until the upgrade window closes, which Start relies on; they run after
+        // the Unlock, so the locks of a report or a fever wait stay.
+        CheckNewEvent();
     }
 
     public override void OnAlertDisappeared(YRAlertDialog alert)

@@ -15,9 +15,9 @@ public class MainTutorialController : TutorialController
 	public override void Start()
 	{
 		MainTutorialController mainTutorialController = this;
+		tutorial = "MainTutorial";
 		base.Start();
 		StartCoroutine_Auto(mainTutorialController.Init());
-		tutorial = "MainTutorial";
 	}
 
 	/// <summary>

@@ -14,9 +14,9 @@ public class MissionTutorialController : TutorialController
 	public override void Start()
 	{
 		MissionTutorialController missionTutorialController = this;
+		tutorial = "MissionTutorial";
 		base.Start();
 		StartCoroutine_Auto(missionTutorialController.Init());
-		tutorial = "MissionTutorial";
 	}
 
 	/// <summary>

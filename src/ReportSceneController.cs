@@ -73,7 +73,7 @@ public class ReportSceneController : SceneController
 			report = user.reportMoney[user.reportMoney.Length - i - 1];
 			// If maxMoney is 0, the division by zero throws. RoundScale(0) gives 5, which keeps it
 			// nonzero.
-			pos = new Vector3(i * GRAPH_WIDTH,Mathf.Floor(GRAPH_HEIGHT * report / maxMoney),0);
+			pos = new Vector3(i * GRAPH_WIDTH,Mathf.Floor(GRAPH_HEIGHT * (long)report / maxMoney),0);
 			if (i != 0) DrawGpaphLine(lastPos, pos, this.moneyGraphLine);
 			vertex = SelreriaGUI.InstantiateToParent(this.graphCanvas,this.moneyVertex);
 			vertex.transform.localPosition = pos;

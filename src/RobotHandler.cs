@@ -92,6 +92,7 @@ public class RobotHandler : MonoBehaviour
 		}
 	}
 	public virtual void OnFingerUp (int fingerIndex, Vector2 fingerPos, float timeHeldDown) {
+		if (mFingerIndex != fingerIndex) return;
 		ReleaseRobot();
 	}
 	public static RaycastHit PickRaycastHit (Vector2 screenPos) {

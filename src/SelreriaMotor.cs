@@ -29,7 +29,7 @@ public class SelreriaMotor : MovementMotorG2 {
 		var angle = Mathf.Acos(Mathf.Clamp(Vector3.Dot(currentDirection, movementDirection), -1, 1)) * Mathf.Rad2Deg;
 		// The sign of the cross product's up component tells a left turn from a right one.
 		var sign = Vector3.Dot(Vector3.up, Vector3.Cross(currentDirection, movementDirection)) >= 0 ? 1 : -1;
-		var angularVelocity = angle * sign;
+		var angularVelocity = angle * Mathf.Deg2Rad * sign;
 		// Turning rate is capped at turningSpeed degrees per second, converted to radians; 100
 		// gives about 1.75 rad/s.
 		var clampedAngularVelocity = Vector3.up * Mathf.Clamp(angularVelocity, -turningSpeed * Mathf.Deg2Rad, turningSpeed * Mathf.Deg2Rad);

@@ -18,7 +18,7 @@ public class SettingSceneController : SceneController
 	private bool facebookLogoutProcess;
 	private bool facebookLoginProcess;
 	
-	private YRGrayOutView gayOut;
+	private YRGrayOutView grayOut;
 	
 	public SettingSceneController() {
 			

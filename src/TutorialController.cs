@@ -181,8 +181,8 @@ public class TutorialController : MonoBehaviour
 			{
 				if (!(instance.context != context))
 				{
-					instance.Next();
 					instance.HideIndicator();
+					instance.Next();
 				}
 			}
 		}
@@ -345,13 +345,9 @@ public class TutorialController : MonoBehaviour
 	{
 	}
 
-	/// <summary>
-	/// This handler has no range check, so a panel animation ending after the last event indexes
-	/// past the array.
-	/// </summary>
 	public virtual void OnMessagePanelChangeState()
 	{
-		if (tutorialData[index].eventType == TutorialEvent.Event.OpenMessageWindow || tutorialData[index].eventType == TutorialEvent.Event.CloseMessageWindow)
+		if (index < tutorialData.Length && (tutorialData[index].eventType == TutorialEvent.Event.OpenMessageWindow || tutorialData[index].eventType == TutorialEvent.Event.CloseMessageWindow))
 		{
 			Next();
 		}

@@ -82,7 +82,7 @@ public class YRMissionDetailWindow : SelreriaGUI {
 
 	public override void Show () {
 		// Jumps to the tween's start position so the slide always begins off-screen.
-		transform.position = tweenPosition.from;
+		transform.localPosition = tweenPosition.from;
 		tweenPosition.Play(true);
 		animationDir = true;
 	}

@@ -38,7 +38,7 @@ public class YRRobotDetailWindow :  SelreriaGUI {
 	/// Starts at the tween's from position so the first Hide tween begins from a known place.
 	/// </summary>
 	public virtual  void Start() {
-		transform.position = tweenPosition.from;
+		transform.localPosition = tweenPosition.from;
 		blind.SetActiveRecursively(false);
 		badgeDetailWindowPrefab = (GameObject)Load(typeof(YRBadgeDetailWindow));
 		badgeAttainmentWindowPrefab = (GameObject)Load(typeof(YRBadgeAttainmentWindow));

@@ -62,12 +62,12 @@ public class YRSettingWindow : SelreriaGUI
 	
 	/// <summary>
 	/// Adds a lock icon under the button, disables its UIButton and clears its label so a locked
-	/// slot can't be picked.
+	/// slot can't be picked. A slot locked by an earlier redraw keeps its one icon.
 	/// </summary>
 	void LockButton(GameObject button)
 	{
-		InstantiateToParent(button, (GameObject)Load("LockIcon"));
 		UIButton materialButton = button.GetComponentInChildren(typeof(UIButton)) as UIButton;
+		if(materialButton.isEnabled) InstantiateToParent(button, (GameObject)Load("LockIcon"));
 		materialButton.isEnabled = false;
 		SetButtonLabel(button, "");
 	}
@@ -133,8 +133,6 @@ public class YRSettingWindow : SelreriaGUI
 		// grade 3 and up unlocks all.
 		if(data.grade < 1)
 		{
-			// Runs on every redraw, so each call adds another lock icon to an already locked
-			// button.
 			LockButton(material2Button);
 			SetButtonLabel(material2Button, "");
 		}
@@ -385,6 +383,7 @@ public class YRSettingWindow : SelreriaGUI
 	public virtual void SetStartButton(bool enable)
 	{
 		startButton.isEnabled = enable;
-		SetButtonLabelColor(startButton.gameObject,Color.white);
+		if(enable) SetButtonLabelColor(startButton.gameObject,Color.white);
+		else SetButtonLabelColor(startButton.gameObject,Color.gray);
 	}
 }

@@ -34,6 +34,14 @@ public class SettingsAndSharingJobTests
 	}
 
 	[Fact]
+	public void TheMenusGrayOutGoesWithTheMenuAfterALoginBehindIt()
+	{
+		string output = Host.Run(Host.NewSave(), ToSetting[0], ToSetting[1], ToSetting[2], "tap UI/MenuButton", "tap UI/Twitter",
+			"tap UI/MenuButton", "wait 1", "tap UI/YRGrayOutView(Clone)");
+		Assert.Contains("? no object UI/YRGrayOutView(Clone)", output);
+	}
+
+	[Fact]
 	public void TheDailyReportIsTweetedAfterALoginAndCompletesTheSnsMission()
 	{
 		// Yesterday 40 robots for 600 G; the current mission is the SNS one (mission 5).

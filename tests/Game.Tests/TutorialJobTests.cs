@@ -6,6 +6,11 @@ using Xunit;
 public class TutorialJobTests
 {
 	const string Box = "tap Tutorial/MessagePanel/Box", Win = "tap UI/YRSettingWindow(Clone)/", Menu = "tap UI/Left/YRMenuView(Clone)/Panel/";
+	// Tutorial_Main through to Tutorial_Design's indicator on the first robot.
+	const string ToDesign = "tap UI/StartButton|show|box 1|show|box 3|show|tap Machine1(Clone)|box 2"
+		+ "|" + Win + "FuelButton|show|tap UI/YRSelectFuelView(Clone)/Contents/0|box 2"
+		+ "|" + Win + "Material1|tap UI/YRSelectMaterialView(Clone)/Contents/0|box 2|" + Win + "StartButton|wait 2|box 3"
+		+ "|tap UI/ShippingButton|box 2|tilt -1 0|wait 3|tilt 0 0|box 3|show|tap Nejiko|box 2|" + Menu + "Design|box 4|show";
 
 	// Commands split by '|'; "box n" is n taps on the message box (a first tap finishes the text, the next goes on).
 	static string[] Script(string s)
@@ -17,11 +22,8 @@ public class TutorialJobTests
 	public void TheFirstPlayLeadsThroughMainDesignAndMissionThenSavesTheFlagAndTheNextStartGoesToMain()
 	{
 		string save = Directory.CreateTempSubdirectory("game-save").FullName;
-		string output = Host.Run(save, Script("tap UI/StartButton|show|box 1|show|box 3|show|tap Machine1(Clone)|box 2"
-			+ "|" + Win + "FuelButton|show|tap UI/YRSelectFuelView(Clone)/Contents/0|box 2"
-			+ "|" + Win + "Material1|tap UI/YRSelectMaterialView(Clone)/Contents/0|box 2|" + Win + "StartButton|wait 2|box 3"
-			+ "|tap UI/ShippingButton|box 2|tilt -1 0|wait 3|tilt 0 0|box 3|show|tap Nejiko|box 2|" + Menu + "Design"
-			+ "|box 4|show|tap UI/Carrusel/ScrollView/YRDesignIndexPanel(Clone)/0|box 4|wait 1|show|tap UI/MenuButton|box 2|" + Menu + "Mission"
+		string output = Host.Run(save, Script(ToDesign
+			+ "|tap UI/Carrusel/ScrollView/YRDesignIndexPanel(Clone)/0|box 4|wait 1|show|tap UI/MenuButton|box 2|" + Menu + "Mission"
 			+ "|box 4|tap List/Grid/200|box 2|tap UI/YRMissionDetailWindow(Clone)/OK|box 4|show"));
 		string[] shows = output.Split("> show").Skip(1).ToArray();
 		// The message types out; the first tap shows it whole with the next icon.
@@ -55,6 +57,19 @@ public class TutorialJobTests
 		Assert.DoesNotContain("Tutorial", output);
 		Assert.Contains("UI/InfomationPanel/Money: \"60\"", output);
 		Assert.Contains("UI/MissionStatePanel/ShowDetail/Label: \"挑戦中\"", output);
+	}
+
+	// A tutorial sheet imported while Tutorial_Design waits for the robot tap: the step after it shows the menu's indicator.
+	[Fact]
+	public void TheNextStepsIndicatorStaysWhenAStepIsDone()
+	{
+		string book = Directory.CreateTempSubdirectory("tutorial").FullName;
+		File.WriteAllText(Path.Combine(book, "Tutorial.csv"), "event,parameter\n" + string.Concat(Enumerable.Repeat("Stop,\n", 7)) + "ShowIndicator,Menu\nStop,\n");
+		string output = Host.Run(Directory.CreateTempSubdirectory("game-save").FullName, Script(ToDesign
+			+ "|import tutorial " + book + "|tap UI/Carrusel/ScrollView/YRDesignIndexPanel(Clone)/0|show"));
+		string shown = Host.After(output, "> show");
+		Assert.Contains("Tutorial/Menu/IndicatorDown(Clone)", shown);
+		Assert.DoesNotContain("Tutorial/Robo/Indicator", shown);
 	}
 
 	[Fact]

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 // The upgrade jobs, run through Player: the machine and factory shops, the grade-change screen, the result window in Main.
@@ -34,6 +35,18 @@ public class UpgradeJobTests
 		string closed = Host.After(output, "> show");
 		Assert.DoesNotContain("YRUpdateResultWindow", closed);
 		Assert.Contains("UI/MenuButton: [on]", closed);
+	}
+
+	// The fever count reaches 0 while the menu is open, so the fever waits for the result window to close.
+	[Fact]
+	public void AFeverDueWhenTheResultWindowClosesKeepsTheButtonsLocked()
+	{
+		string[] open = OpenShop("MachineUpgrade");
+		string output = Host.Run(Host.NewSave(1000, "\"MachineData_feverCount\":1"), Host.StartMachine.Concat(new[] { open[1], "wait 8", open[2],
+			"tap " + Shop + "YRMachineIndexPanel(Clone)/Item1/Buy", "wait 9", "wait 2", "tap UI/YRUpdateResultWindow(Clone)/Close", "show" }).ToArray());
+		string closed = Host.After(output, "> show");
+		Assert.Contains("UI/MenuButton: [off]", closed);
+		Assert.Contains("UI/ShippingButton: [off]", closed);
 	}
 
 	[Fact]
